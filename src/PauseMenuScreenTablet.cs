@@ -770,7 +770,7 @@ namespace GP
                         MenuEntries.RemoveAt(index);
                     }
                 }
-                else if (this.ScreenManager.LevelRepository.GetLevelOpenStatus(nextLevelNo) == LevelStatus.NotOpened)
+                else if (this.ScreenManager.LevelRepository.GetLevelOpenStatus(nextLevelNo) == LevelOpenStatus.Locked)
                 {
                     int index = MenuEntries.IndexOf(_skipLevelMenuEntry);
                     if (index != -1)
@@ -848,7 +848,7 @@ namespace GP
                     {
                         _hasSkipButton = false;
                     }
-                    else if (this.ScreenManager.LevelRepository.GetLevelOpenStatus(nextLevelNo) == LevelStatus.NotOpened)
+                    else if (this.ScreenManager.LevelRepository.GetLevelOpenStatus(nextLevelNo) == LevelOpenStatus.Locked)
                     {
                         _hasSkipButton = false;
                     }

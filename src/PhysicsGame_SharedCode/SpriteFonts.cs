@@ -50,6 +50,10 @@ namespace GP
         {
             get { return _menuLargeSpriteFontWhite; }
         }
+        public SpriteFont MenuSpriteFontSoldavan
+        {
+            get { return _menuLargeSpriteFontWhite; }
+        }
 
         #endregion
 

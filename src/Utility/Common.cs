@@ -422,7 +422,7 @@ namespace GP
             return vertices;
         }
 
-        public static Rectangle GetLargestRectangle(this Rectangle sourceRect, float desiredAspectRatio, float squashyFactor)
+        public static Rectangle GetLargestRectangle(this Rectangle sourceRect, float desiredAspectRatio, float squashyFactor = 1f)
         {
             Rectangle result = new Rectangle();
             

@@ -166,6 +166,9 @@ namespace GP.Localisation
                 CultureSimple = CultureNameUSA;
             }
 
+            if (LoadLanguageOptionsData())
+                CultureSimple = _languageOptionsData.CultureInfoNameOverride;
+
             ChangeLanguage(CultureSimple);
         }
 

@@ -265,6 +265,8 @@ namespace GP
         protected Texture2D _gradientSkyTexture;
         private Texture2D _chainTextureLink;
         private Texture2D _chainTextureFront;
+        private Texture2D ButtonTopCornerQuit;
+        private Texture2D ButtonTopCornerQuitPressed;
 
         protected Color _skyUpperColor;
         protected Color _skyLowerColor;
@@ -3466,7 +3468,7 @@ namespace GP
                         string tagName = tagNameBaseForJoints + "Start";
                         if (IsJointCreationAppropriate(tagName))
                         {
-                            FarseerPhysics.Dynamics.Joints.RevoluteJoint revJointOpening = new FarseerPhysics.Dynamics.Joints.RevoluteJoint(bodyParts[0], bodyOpening, Vector2.Zero, ConvertUnits.ToSimUnits(bodyOpening.Position + offsetWithOriginalOffset));
+                            FarseerPhysics.Dynamics.Joints.RevoluteJoint revJointOpening = new FarseerPhysics.Dynamics.Joints.RevoluteJoint(bodyParts[0], bodyOpening, Vector2.Zero, ConvertUnits.ToSimUnits(offsetWithOriginalOffset));
                             revJointOpening.UserData = tagName;
                             revJointOpening.Breakpoint = link1BreakForce;
                             revJointOpening.Broke += this.OnJointBroken;
@@ -3484,7 +3486,7 @@ namespace GP
                         string tagName = tagNameBaseForJoints + "End";
                         if (IsJointCreationAppropriate(tagName))
                         {
-                            FarseerPhysics.Dynamics.Joints.RevoluteJoint revJointClosing = new FarseerPhysics.Dynamics.Joints.RevoluteJoint(bodyParts[bodyParts.Count - 1], bodyClosing, Vector2.Zero, ConvertUnits.ToSimUnits(bodyClosing.Position + endOffsetWithOriginalOffset));
+                            FarseerPhysics.Dynamics.Joints.RevoluteJoint revJointClosing = new FarseerPhysics.Dynamics.Joints.RevoluteJoint(bodyParts[bodyParts.Count - 1], bodyClosing, Vector2.Zero, ConvertUnits.ToSimUnits(endOffsetWithOriginalOffset));
                             revJointClosing.UserData = tagName;
                             revJointClosing.Breakpoint = link1BreakForce;
                             revJointClosing.Broke += this.OnJointBroken;

@@ -464,7 +464,7 @@ namespace GP
             _physicsAudioReadyToPlay = false;
         }
 
-        public virtual void Load(Vector2 dimensionWorld, Texture2D texture, Vector2? useThisNonCenterOrigin)
+        public virtual void Load(Vector2 dimensionWorld, Texture2D texture, Vector2? useThisNonCenterOrigin = null)
         {
             _dimensionWorld = dimensionWorld;
             Load(texture, useThisNonCenterOrigin);
@@ -475,6 +475,11 @@ namespace GP
         {
             Load(texture, useThisNonCenterOrigin);
             SetupAppearanceController(appearanceType, 0.8f);
+        }
+
+        public void Load(Texture2D texture, AppearanceType appearance)
+        {
+            Load(texture, null, appearance);
         }
 
         public void Load(Vector2 dimensionWorld, Texture2D texture, Vector2? useThisNonCenterOrigin, AppearanceType appearanceType)

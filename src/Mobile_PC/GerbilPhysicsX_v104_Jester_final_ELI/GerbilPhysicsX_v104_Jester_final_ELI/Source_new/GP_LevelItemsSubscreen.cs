@@ -107,8 +107,8 @@ namespace GP
         internal void LevelSelected(PlayerIndex playerIndex, int level, LevelInfo info)
         {
 
-            GP.Storage.LevelStatus levelStatus = _levelRepository.GetLevelOpenStatus(level);
-            if (levelStatus != GP.Storage.LevelStatus.Locked)
+            LevelOpenStatus levelStatus = _levelRepository.GetLevelOpenStatus(level);
+            if (levelStatus != LevelOpenStatus.Locked)
             {
                 _screenManager.EffectsManagerMenus.DeleteParticleEffectsForType(ParticleEffectType.Gleam);
                 //doesnt require any confirmation so start the level

@@ -1,0 +1,12 @@
+namespace GP.Live_Integration
+{
+	/// <summary>
+	/// One row of a leaderboard
+	/// </summary>
+	public class LeaderboardEntryGeneric
+	{
+		public string GamerTag;
+		public long Rating;
+		public int Rank;
+	}
+}

@@ -1,0 +1,12 @@
+namespace GP
+{
+    /// <summary>
+    /// How an actor appears and disappears (see AppearanceController).
+    /// </summary>
+    public enum AppearanceType
+    {
+        None,
+        SimpleFade,
+        Bounce
+    }
+}

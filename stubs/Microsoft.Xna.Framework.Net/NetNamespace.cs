@@ -1,0 +1,9 @@
+// Stands in for XNA 4's Microsoft.Xna.Framework.Net (network sessions), which MonoGame does not have and is not
+// available here. The game only imports the namespace (InAppPurchMenuScreen.cs) and uses nothing from it. A namespace
+// with no types is not visible to other assemblies, so it holds this one internal type and nothing else.
+namespace Microsoft.Xna.Framework.Net
+{
+    internal static class NetNamespace
+    {
+    }
+}
