@@ -40,7 +40,7 @@ namespace Android.App
 		protected internal virtual void OnRestart() { }
 		protected internal virtual void OnActivityResult(int requestCode, Result resultCode, Android.Content.Intent data) { }
 
-		public void SetContentView(Android.Views.View view)
+		public virtual void SetContentView(Android.Views.View view)
 		{
 			ContentView = view;
 		}

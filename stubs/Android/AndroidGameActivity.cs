@@ -1,6 +1,7 @@
 // Stand-in for MonoGame's Android members (MonoGame.Framework.Android), which DesktopGL lacks:
 // AndroidGameActivity, the activity a MonoGame Android game runs in, and the static Game.Activity.
 using System;
+using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Microsoft.Xna.Framework
 {
@@ -15,6 +16,16 @@ namespace Microsoft.Xna.Framework
 		{
 			base.OnCreate(savedInstanceState);
 			Running = this;
+		}
+
+		/// <summary>
+		/// The game's view goes on screen and takes the touches: off a device the mouse is the touch screen.
+		/// </summary>
+		public override void SetContentView(Android.Views.View view)
+		{
+			base.SetContentView(view);
+			TouchPanel.EnableMouseTouchPoint = true;
+			TouchPanel.EnableMouseGestures = true;
 		}
 	}
 

@@ -91,20 +91,46 @@ namespace FarseerPhysics.Dynamics
                 return;
             }
 
-            float maxSpeed = 0f;
-            foreach (Body b in BodyList)
+            // a fast body near others gets sub-steps short enough not to pass through them
+            int n = (int)Math.Ceiling(dt / MaxSubStep - 0.05f);
+            TakeBodySnapshot();
+            for (int i = 0; i < _bodyCount; i++)
             {
-                if (b.InWorld && b.Awake && b.BodyType != BodyType.Static)
+                if (_bodies[i].InWorld)
                 {
-                    maxSpeed = Math.Max(maxSpeed, b.V.Length());
+                    _bodies[i].ComputeBoxes();
                 }
             }
-            int n = Math.Max((int)Math.Ceiling(dt / MaxSubStep - 0.001f), (int)Math.Ceiling(maxSpeed * dt / MaxTravelPerSubStep));
+            for (int i = 0; i < _bodyCount; i++)
+            {
+                Body b = _bodies[i];
+                float travel = b.V.Length() * dt;
+                if (travel > n * MaxTravelPerSubStep && (b.IsSolved || b.IsMovingKinematic) && IsNearOthers(b, travel))
+                {
+                    n = (int)Math.Ceiling(travel / MaxTravelPerSubStep);
+                }
+            }
             n = MathHelper.Clamp(n, 1, MaxSubSteps);
             for (int i = 0; i < n; i++)
             {
                 SubStep(dt / n);
             }
+        }
+
+        bool IsNearOthers(Body body, float distance)
+        {
+            AABB reach = body.Box;
+            reach.LowerBound -= new Vector2(distance);
+            reach.UpperBound += new Vector2(distance);
+            for (int i = 0; i < _bodyCount; i++)
+            {
+                Body b = _bodies[i];
+                if (b != body && b.InWorld && b.FixtureList.Count > 0 && b.Box.Overlaps(ref reach))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         void SubStep(float h)
