@@ -10,7 +10,7 @@ namespace Microsoft.Xna.Framework
 		/// <summary>
 		/// The running activity, set when it is created.
 		/// </summary>
-		internal static AndroidGameActivity Running { get; private set; }
+		internal static AndroidGameActivity Running { get; set; }
 
 		protected internal override void OnCreate(Android.OS.Bundle savedInstanceState)
 		{
