@@ -47,6 +47,10 @@ namespace GP
 		public List<string> TombstoneScreenStackList;
 		public IList<TombStoneState> TombStoneStateList;
 
+		// The keys of PhoneApplicationService.State that StreamPersisterTombstone writes and reads.
+		private const string TombStoneScreenStackKey = "TombStoneScreenStack";
+		private const string ScreenManagerKey = "ScreenManager";
+
 		private GraphicsDeviceManager _graphics;
 		private ScreenManager _screenManager;
 		private bool _hasDrawnSplash;
@@ -81,6 +85,12 @@ namespace GP
 			camera.Visible = false; // drawn by the ScreenManager
 			Components.Add(camera);
 
+			// The phone shell hears the game's Exiting before the ScreenManager, which clears the screens on Exiting.
+			var phoneApplicationService = new PhoneApplicationService(this);
+			phoneApplicationService.Activated += OnPhoneApplicationService_Activated;
+			phoneApplicationService.Deactivated += OnPhoneApplicationService_Deactivated;
+			Components.Add(phoneApplicationService);
+
 			_screenManager = new ScreenManager(this);
 			Components.Add(_screenManager);
 
@@ -95,11 +105,6 @@ namespace GP
 			Components.Add(new SubtitleSystem(this));
 			Components.Add(new ToastNotificationSystem(this));
 			Components.Add(new Monitoring(this));
-
-			var phoneApplicationService = new PhoneApplicationService(this);
-			phoneApplicationService.Activated += OnPhoneApplicationService_Activated;
-			phoneApplicationService.Deactivated += OnPhoneApplicationService_Deactivated;
-			Components.Add(phoneApplicationService);
 
 			PerformanceUtility.GameDebugTools.DebugSystem.Initialize(this, @"Fonts\monitorFont");
 			var multitouchSimulator = new MultitouchSimulator(this);
@@ -138,12 +143,43 @@ namespace GP
 			_hasDrawnSplash = true;
 		}
 
+		/// <summary>
+		/// The phone shell has read the tombstone back into its State: keep it for ContentLoadScreen to resurrect.
+		/// </summary>
 		private void OnPhoneApplicationService_Activated(object sender, ActivatedEventArgs e)
 		{
+			var state = ((PhoneApplicationService)sender).State;
+			IsDeSerialized = state.ContainsKey(TombStoneScreenStackKey);
+			IsRecoveringFromTombstoneOrFAS = IsDeSerialized;
+			if (!IsDeSerialized)
+			{
+				return;
+			}
+
+			TombstoneScreenStackList = (List<string>)state[TombStoneScreenStackKey];
+			TombStoneStateList = new List<TombStoneState>(TombstoneScreenStackList.Count);
+			foreach (string screenType in TombstoneScreenStackList)
+			{
+				TombStoneStateList.Add((TombStoneState)state[screenType.Substring(screenType.LastIndexOf('.') + 1)]);
+			}
+			ScreenManagerTombStone = (TombStoneState)state[ScreenManagerKey];
 		}
 
+		/// <summary>
+		/// The game is going away: fill the phone shell's State with the screen stack, each screen's state and the
+		/// ScreenManager's, for it to write to the tombstone.
+		/// </summary>
 		private void OnPhoneApplicationService_Deactivated(object sender, DeactivatedEventArgs e)
 		{
+			var state = ((PhoneApplicationService)sender).State;
+			var screenStack = new List<string>();
+			foreach (GameScreen screen in _screenManager.GetScreens())
+			{
+				screenStack.Add(screen.GetType().FullName);
+				state[screen.GetType().Name] = screen.GetTombStoneState();
+			}
+			state[TombStoneScreenStackKey] = screenStack;
+			state[ScreenManagerKey] = _screenManager.GetTombStoneState();
 		}
 	}
 }

@@ -76,14 +76,7 @@ namespace PerformanceUtility.GameDebugTools
                 return;
             }
             List<string> arguments = words.Skip(1).ToList();
-            try
-            {
-                info.Callback(this, name, arguments);
-            }
-            catch (Exception exception)
-            {
-                Echo("Error in \"" + name + "\": " + exception.Message);
-            }
+            info.Callback(this, name, arguments);
         }
 
         public void Echo(string text)

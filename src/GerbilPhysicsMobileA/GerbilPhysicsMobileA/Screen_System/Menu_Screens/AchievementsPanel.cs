@@ -44,11 +44,11 @@ namespace GP.Controls
         private class AchievementEntryControl : Control
         {
             private const float _textLeft = 30f;
-            private const float _nameTop = 14f;
-            private const float _descriptionTop = 58f;
+            private const float _nameTop = 10f;
+            private const float _descriptionTop = 52f;
             private const float _nameScale = 0.8f;
-            private const float _descriptionScale = 0.7f;
-            private const int _descriptionWidth = 640;
+            private const float _descriptionScale = 0.6f;
+            private const int _descriptionWidth = 680;
             private const float _scoreRight = 40f;
             private const float _gamerScoreIconScale = 0.8f;
             private const int _separatorHeight = 6;

@@ -62,6 +62,9 @@ namespace GP.Phone.Shell
 				Current = this;
 
 			_startupMode = StartupMode.Activate;
+
+			game.Activated += OnWindowsGameActivated;
+			game.Exiting += OnWindowsGameExiting;
 		}
 
 
@@ -109,6 +112,7 @@ namespace GP.Phone.Shell
 
 		private void FireActivated()
 		{
+			_dictionary.Clear();
 			StreamPersisterTombstone.Load(_tombstoneFilename, ref _dictionary);
 
 			if (Activated != null)

@@ -366,7 +366,7 @@ namespace GP
 
         [DataMember()] public AnimationControllerTombStoneState AnimationControllerTombStoneStateTest1;
 
-        [DataMember()] public Texture2D ChestToDraw;
+        [System.Xml.Serialization.XmlIgnore] public Texture2D ChestToDraw;
 
         [DataMember()] public bool PopInSoundPlayed;
         [DataMember()] public bool ChestOpenSoundPlayed;
