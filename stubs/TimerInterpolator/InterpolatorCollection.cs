@@ -10,10 +10,13 @@ namespace TimerInterpolator
     {
         private readonly List<Interpolator> _interpolators = new List<Interpolator>();
 
-        /// <summary>An interpolator from start to end over one second, linear, with no callbacks.</summary>
+        /// <summary>An interpolator from start to end of no length, with no callbacks: it has finished when it is
+        /// made (not active, at end). The game makes these as stand-ins until it starts a real one.</summary>
         public Interpolator Create(float start, float end)
         {
-            return Create(start, end, 1f, InterpolatorScales.Linear, null, null);
+            Interpolator interpolator = new Interpolator(start, end, 0f, InterpolatorScales.Linear, null, null);
+            interpolator.Update(0f);
+            return interpolator;
         }
 
         /// <summary>An interpolator from start to end over length seconds on the given scale; step is called on
