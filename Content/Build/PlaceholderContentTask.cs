@@ -54,7 +54,12 @@ public class WritePlaceholderContent : Task
 
     struct Size { public int W, H; }
     struct Rectangle { public int X, Y, W, H; }
-    struct Rgb { public byte R, G, B; public Rgb(int r, int g, int b) { R = (byte)r; G = (byte)g; B = (byte)b; } }
+    // Stored premultiplied by alpha, as MonoGame's content pipeline stores textures (drawn with BlendState.AlphaBlend).
+    struct Rgb
+    {
+        public byte R, G, B, A;
+        public Rgb(int r, int g, int b, int a = 255) { R = (byte)(r * a / 255); G = (byte)(g * a / 255); B = (byte)(b * a / 255); A = (byte)a; }
+    }
 
     public override bool Execute()
     {
@@ -328,6 +333,12 @@ public class WritePlaceholderContent : Task
             if (int.TryParse(s.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
                 return new Rgb((v >> 16) & 255, (v >> 8) & 255, v & 255);
         }
+        if (s.Length == 9 && s[0] == '#')
+        {
+            uint v;
+            if (uint.TryParse(s.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
+                return new Rgb((int)(v >> 24), (int)(v >> 16) & 255, (int)(v >> 8) & 255, (int)v & 255);
+        }
         Fail("unknown colour " + s);
         return default(Rgb);
     }
@@ -415,8 +426,10 @@ public class WritePlaceholderContent : Task
             h ^= c;
             h *= 16777619;
         }
+        // Muted mid tones: the game's texts (White, Wheat, LightBlue) stay readable on them, and they stand apart
+        // from the dark menu backgrounds and the bright gerbils, planks and chests of the sprite sheet.
         double hue = (h % 360u) / 60.0;
-        double s = 0.45 + ((h >> 9) % 20u) / 100.0, v = 0.80 + ((h >> 17) % 15u) / 100.0;
+        double s = 0.35 + ((h >> 9) % 20u) / 100.0, v = 0.45 + ((h >> 17) % 15u) / 100.0;
         int sector = (int)Math.Floor(hue) % 6;
         double f = hue - Math.Floor(hue);
         double p = v * (1 - s), q = v * (1 - s * f), t = v * (1 - s * (1 - f));
@@ -435,7 +448,9 @@ public class WritePlaceholderContent : Task
 
     static Rgb Darker(Rgb c)
     {
-        return new Rgb(c.R * 55 / 100, c.G * 55 / 100, c.B * 55 / 100);
+        Rgb d = c;
+        d.R = (byte)(c.R * 55 / 100); d.G = (byte)(c.G * 55 / 100); d.B = (byte)(c.B * 55 / 100);
+        return d;
     }
 
     static byte[] Flat(int width, int height, Rgb c)
@@ -443,7 +458,7 @@ public class WritePlaceholderContent : Task
         byte[] rgba = new byte[width * height * 4];
         for (int i = 0; i < rgba.Length; i += 4)
         {
-            rgba[i] = c.R; rgba[i + 1] = c.G; rgba[i + 2] = c.B; rgba[i + 3] = 255;
+            rgba[i] = c.R; rgba[i + 1] = c.G; rgba[i + 2] = c.B; rgba[i + 3] = c.A;
         }
         return rgba;
     }
@@ -462,7 +477,7 @@ public class WritePlaceholderContent : Task
             for (int x = x0; x < x0 + w; x++)
             {
                 int i = (y * stride + x) * 4;
-                rgba[i] = c.R; rgba[i + 1] = c.G; rgba[i + 2] = c.B; rgba[i + 3] = 255;
+                rgba[i] = c.R; rgba[i + 1] = c.G; rgba[i + 2] = c.B; rgba[i + 3] = c.A;
             }
         }
     }
