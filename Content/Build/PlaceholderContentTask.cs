@@ -110,7 +110,9 @@ public class WritePlaceholderContent : Task
                             if (IsFresh(path)) continue;
                             byte[] rgba = colour == null
                                 ? Outlined(size.W, size.H, ColourFromName(name))
-                                : Flat(size.W, size.H, ParseColour(colour));
+                                : tok.Length > 4 && tok[4] == "disc"
+                                    ? Disc(size.W, size.H, ParseColour(colour))
+                                    : Flat(size.W, size.H, ParseColour(colour));
                             WriteXnb(path, new[] { "Microsoft.Xna.Framework.Content.Texture2DReader" }, w => WriteTexture(w, size.W, size.H, rgba));
                         }
                         break;
@@ -459,6 +461,23 @@ public class WritePlaceholderContent : Task
         for (int i = 0; i < rgba.Length; i += 4)
         {
             rgba[i] = c.R; rgba[i + 1] = c.G; rgba[i + 2] = c.B; rgba[i + 3] = c.A;
+        }
+        return rgba;
+    }
+
+    // A round blot fading to transparent at its edge (premultiplied), for particles: a square one would show its corners.
+    static byte[] Disc(int width, int height, Rgb c)
+    {
+        byte[] rgba = new byte[width * height * 4];
+        for (int y = 0; y < height; y++)
+        {
+            for (int x = 0; x < width; x++)
+            {
+                float dx = (x + 0.5f) / width * 2 - 1, dy = (y + 0.5f) / height * 2 - 1;
+                float f = Math.Max(0f, 1f - (float)Math.Sqrt(dx * dx + dy * dy));
+                int i = (y * width + x) * 4;
+                rgba[i] = (byte)(c.R * f); rgba[i + 1] = (byte)(c.G * f); rgba[i + 2] = (byte)(c.B * f); rgba[i + 3] = (byte)(c.A * f);
+            }
         }
         return rgba;
     }

@@ -75,7 +75,7 @@ namespace GP
             _supportsDrawing = true;
             _isFailureBlock = false;
             _tagName = tag;
-            _message = message;
+            _message = message.Replace("\\n", "\n");
             _messageColor = messageColor;
             if (_message != "")
             {

@@ -1,25 +1,142 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using GP;
+using GP.Phone.Shell;
 using Microsoft.Xna.Framework;
+using PerformanceUtility.GameDebugTools;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace GerbilPhysics.Tests
 {
+	/// <summary>
+	/// Tombstoning: on Exiting the phone shell has the game fill its State (screen stack, each screen's state, the
+	/// ScreenManager's) and StreamPersisterTombstone writes it to isolated storage; at the next start the shell reads it
+	/// back and ContentLoadScreen resurrects the screens.
+	/// </summary>
 	public class TombstoneTests
 	{
-		private readonly ITestOutputHelper _out;
-		public TombstoneTests(ITestOutputHelper output) { _out = output; }
+		private static GameplayScreenTombStoneState LevelState(GameHarness h)
+		{
+			return (GameplayScreenTombStoneState)h.Screen<GameplayScreen>().GetTombStoneState();
+		}
 
+		private static string[] ScreenTypeNames(GameHarness h)
+		{
+			return h.Screens.Select(s => s.GetType().Name).ToArray();
+		}
+
+		/// <summary>
+		/// Starts a level as the levels menu does (GP_LevelItemsSubscreen.LevelSelected).
+		/// </summary>
+		private static void StartLevel(GameHarness h, int level)
+		{
+			LoadingScreen.Load(h.ScreenManager, BackButtonBehaviour.LevelsMenuScreen, false, PlayerIndex.One, new GameplayScreen(level));
+			h.StepUntil(() => h.Screen<GameplayScreen>() != null && h.Screen<GameplayScreen>().ScreenState == ScreenState.Active, 20f, "level " + level);
+		}
+
+		/// <summary>
+		/// Quit inside a level (the window closing raises Exiting) with a bomb burning and the game paused; the next
+		/// start comes back into the level with its score, weapons and blocks, under its pause menu.
+		/// </summary>
 		[Fact]
-		public void Explore()
+		public void QuitInsideALevel_NextStartResumesTheLevel()
+		{
+			string home;
+			GameplayScreenTombStoneState saved;
+			using (var h = GameHarness.StartToMainMenu())
+			{
+				home = h.Home;
+				StartLevel(h, 3);
+				h.StepSeconds(1);
+				h.Tap(new Vector2(568, 405));	// a bomb beside the left gerbil: it blows the gerbils off the table
+				h.StepUntil(() => LevelState(h).Score > 0, 10f, "a score");
+				h.Tap(new Vector2(640, 600));	// the second bomb, still burning when the game quits
+				h.Step(20);
+				h.Input.InjectInput_Pause(Vector2.Zero);
+				h.StepUntil(() => h.Screen<PauseMenuScreen>() != null && h.Screen<PauseMenuScreen>().ScreenState == ScreenState.Active, 5f, "pause menu");
+
+				saved = LevelState(h);
+				Assert.Equal(LevelStatus.Playing, saved.LevelStatus);
+				Assert.Equal(0, saved.BombsLeft);
+				Assert.Single(saved.BombStates);
+
+				h.RaiseExiting();
+			}
+
+			using (var h = new GameHarness(home))
+			{
+				h.StepUntil(() => h.Screen<PauseMenuScreen>() != null && h.Screen<PauseMenuScreen>().ScreenState == ScreenState.Active, 20f, "resumed level");
+				Assert.Equal(new[] { "SplashScreen", "GameplayScreen", "PauseMenuScreen" }, ScreenTypeNames(h));
+
+				var restored = LevelState(h);
+				Assert.Equal(3, restored.LevelNumber);
+				Assert.Equal(LevelStatus.Playing, restored.LevelStatus);
+				Assert.Equal(saved.Score, restored.Score);
+				Assert.Equal(saved.BombsLeft, restored.BombsLeft);
+				// the resurrected level runs one forced 16 ms tick (GameplayScreen.LoadContentResurrection) and then
+				// stays paused: the burning bomb's fuse and the moving blocks are that one step further on
+				const float tick = 0.016f;
+				Assert.Single(restored.BombStates);
+				Assert.Equal(saved.BombStates[0].FuseRemaining - tick, restored.BombStates[0].FuseRemaining, 3);
+
+				Assert.Equal(saved.ActorStates.Select(a => a.TagName), restored.ActorStates.Select(a => a.TagName));
+				foreach (var a in saved.ActorStates)
+				{
+					Vector2 expected = a.Position + ConvertUnits.ToWorldUnits(a.BodyLinearVelocity) * tick;
+					Assert.InRange(Vector2.Distance(expected, restored.GetActorStateWithTagName(a.TagName).Position), 0f, 2f);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The console's "t s" keeps the level's state in memory (and writes it as DataContract XML); "t r" loads the
+		/// level again from it, under a pause menu.
+		/// </summary>
+		[Fact]
+		public void ConsoleStoreAndRestore_ReloadsTheLevel()
 		{
 			using (var h = GameHarness.StartToMainMenu())
 			{
-				_out.WriteLine(h.ScreenNames());
-				h.Tap(new Vector2(550, 335), 2);
-				for (int i = 0; i < 10; i++) { h.StepSeconds(0.5f); _out.WriteLine(h.ScreenNames()); }
+				StartLevel(h, 3);
+				GameplayScreen stored = h.Screen<GameplayScreen>();
+				var host = (IDebugCommandHost)GerbilPhysicsGame.GameServices.GetService(typeof(IDebugCommandHost));
+
+				host.ExecuteCommand("t s");
+				host.ExecuteCommand("t r");
+
+				h.StepUntil(() => h.Screen<PauseMenuScreen>() != null && h.Screen<PauseMenuScreen>().ScreenState == ScreenState.Active, 20f, "restored level");
+				Assert.Equal(new[] { "GameplayScreen", "PauseMenuScreen" }, ScreenTypeNames(h));
+				Assert.NotSame(stored, h.Screen<GameplayScreen>());
+				Assert.Equal(3, LevelState(h).LevelNumber);
+			}
+		}
+
+		/// <summary>
+		/// A tombstone holding a menu stack, written by the game's persister, is rebuilt at the next start
+		/// (with the levels menu on its saved page) instead of the main menu.
+		/// </summary>
+		[Fact]
+		public void StartWithASavedMenuStack_RebuildsIt()
+		{
+			string home = Directory.CreateTempSubdirectory("gerbil-home-").FullName;
+			GameHarness.UseHome(home);
+			StreamPersisterTombstone.Save("TombstoneFile.xml", new Dictionary<string, object>
+			{
+				{ "TombStoneScreenStack", new List<string> { "GP.SplashScreen", "GP.BackgroundScreen", "GP.MainMenuScreen", "GP.LevelsMenuScreen" } },
+				{ "SplashScreen", new TombStoneState() },
+				{ "BackgroundScreen", new TombStoneState() },
+				{ "MainMenuScreen", new TombStoneState() },
+				{ "LevelsMenuScreen", new LevelsMenuScreenTombStoneState { CurrentPage = 2 } },
+				{ "ScreenManager", new ScreenManagerTombStoneState() },
+			});
+
+			using (var h = new GameHarness(home))
+			{
+				h.StepUntil(() => h.Screen<LevelsMenuScreen>() != null && h.Screen<LevelsMenuScreen>().ScreenState == ScreenState.Active, 20f, "levels menu");
+				Assert.Equal(new[] { "SplashScreen", "BackgroundScreen", "MainMenuScreen", "LevelsMenuScreen" }, ScreenTypeNames(h));
+				Assert.Equal(2, ((LevelsMenuScreenTombStoneState)h.Screen<LevelsMenuScreen>().GetTombStoneState()).CurrentPage);
 			}
 		}
 	}

@@ -200,7 +200,7 @@ namespace GP
             float w = 0, h = 0;
 
             w = MathHelper.Max(_boxWidth, sf.MeasureString(_title).X);
-            _textAsList = _message.PixelPerfectWordWrap(sf, _constTextScale, (int)w);
+            _textAsList = _message.Split(new[] { "\\n" }, StringSplitOptions.None).SelectMany(line => line.PixelPerfectWordWrap(sf, _constTextScale, (int)w)).ToList();
 
             foreach (string item in _textAsList){
                 w = MathHelper.Max(w, sf.MeasureString(item).X);

@@ -17,11 +17,7 @@ namespace GP.Controls
         private Control _parent;
         private readonly List<Control> _children = new List<Control>();
 
-        private static readonly RasterizerState _rasterizerStateClipped = new RasterizerState()
-        {
-            CullMode = CullMode.None,
-            ScissorTestEnable = true,
-        };
+        private static RasterizerState _rasterizerStateClipped;     // made for the graphics device in use
 
         /// <summary>
         /// Top left, relative to the parent control (HUD coordinates for a root control)
@@ -179,6 +175,12 @@ namespace GP.Controls
 
             Rectangle scissorRectangleBefore = graphicsDevice.ScissorRectangle;
             graphicsDevice.ScissorRectangle = clipScreen;
+
+            // a state is bound to the first device that uses it: a game made again (Android recreating the activity) has a new device
+            if (_rasterizerStateClipped == null || _rasterizerStateClipped.GraphicsDevice != graphicsDevice)
+            {
+                _rasterizerStateClipped = new RasterizerState() { CullMode = CullMode.None, ScissorTestEnable = true };
+            }
 
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, _rasterizerStateClipped, null,
                               camera.CameraMatrixHUD);
