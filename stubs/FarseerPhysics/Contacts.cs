@@ -122,11 +122,23 @@ namespace FarseerPhysics.Dynamics.Contacts
                 float vn = Vector2.Dot(_normal, b.V + MathX.Cross(b.W, sp.RB) - a.V - MathX.Cross(a.W, sp.RA));
                 sp.Bias = vn < -RestitutionThreshold ? -_restitution * vn : 0f;
 
-                // warm start with last step's impulses
+                // last step's impulses, applied by WarmStart
                 sp.NormalImpulse = dtRatio * _manifold.Points[i].NormalImpulse;
                 sp.TangentImpulse = dtRatio * _manifold.Points[i].TangentImpulse;
-                Apply(a, b, sp.RA, sp.RB, sp.NormalImpulse * _normal + sp.TangentImpulse * tangent);
                 _points[i] = sp;
+            }
+        }
+
+        /// <summary>
+        /// Starts from last step's impulses. Runs once every contact has taken its restitution bias from the velocities
+        /// before any warm start: a warm start pushing a light body hard would otherwise look like an impact and bounce.
+        /// </summary>
+        internal void WarmStart()
+        {
+            Vector2 tangent = MathX.Cross(_normal, 1f);
+            for (int i = 0; i < _count; i++)
+            {
+                Apply(FixtureA.Body, FixtureB.Body, _points[i].RA, _points[i].RB, _points[i].NormalImpulse * _normal + _points[i].TangentImpulse * tangent);
             }
         }
 

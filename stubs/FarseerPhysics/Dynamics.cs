@@ -159,6 +159,10 @@ namespace FarseerPhysics.Dynamics
                     c.InitVelocityConstraints(dtRatio);
                 }
             }
+            foreach (Contact c in _activeContacts)
+            {
+                c.WarmStart();
+            }
             _activeJoints.Clear();
             foreach (Joint j in Joints)
             {

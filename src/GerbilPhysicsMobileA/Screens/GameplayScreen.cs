@@ -415,8 +415,8 @@ namespace GP
             // just enable the major input gesture types we need
             EnabledGestures = GestureType.Tap |
                               GestureType.Hold |
-                              GestureType.HorizontalDrag |
-                              GestureType.VerticalDrag |
+                              GestureType.FreeDrag |
+                              GestureType.Flick |
                               GestureType.Pinch;
 
             TransitionOnTime = TimeSpan.FromSeconds(0.4);   
