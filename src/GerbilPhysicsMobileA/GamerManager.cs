@@ -162,22 +162,8 @@ namespace GP.Live_Integration
 
 				Logging.WriteLine("LOG: GamerManager.BuyGame result {0}", result);
 
-				switch (result)
-				{
-					case BillingResult.Purchased:
-						_isTrialMode = false;
-						ShowMessageBox(LiveIntegrationResource.IAP_Msgbox_PurchaseOkTitle, LiveIntegrationResource.IAP_PurchaseOk);
-						break;
-					case BillingResult.CannotConnect:
-						ShowMessageBox(LiveIntegrationResource.IAP_Msgbox_PurchaseFailedTitle, LiveIntegrationResource.IAP_CannotConnect);
-						break;
-					case BillingResult.CouldNotStart:
-						ShowMessageBox(LiveIntegrationResource.IAP_Msgbox_PurchaseFailedTitle, LiveIntegrationResource.IAP_NullSetup);
-						break;
-					default:
-						ShowMessageBox(LiveIntegrationResource.IAP_Msgbox_PurchaseFailedTitle, LiveIntegrationResource.IAP_PurchaseError);
-						break;
-				}
+				ShowBillingResult(result, LiveIntegrationResource.IAP_Msgbox_PurchaseOkTitle,
+					LiveIntegrationResource.IAP_Msgbox_PurchaseFailedTitle, LiveIntegrationResource.IAP_PurchaseError);
 			}
 
 			if (_restorePurchaseTask != null && _restorePurchaseTask.IsCompleted)
@@ -187,22 +173,31 @@ namespace GP.Live_Integration
 
 				Logging.WriteLine("LOG: GamerManager.RestorePurchase result {0}", result);
 
-				switch (result)
-				{
-					case BillingResult.Purchased:
-						_isTrialMode = false;
-						ShowMessageBox(LiveIntegrationResource.IAP_Msgbox_RestoreOkTitle, LiveIntegrationResource.IAP_PurchaseOk);
-						break;
-					case BillingResult.CannotConnect:
-						ShowMessageBox(LiveIntegrationResource.IAP_Msgbox_RestoreFailedTitle, LiveIntegrationResource.IAP_CannotConnect);
-						break;
-					case BillingResult.CouldNotStart:
-						ShowMessageBox(LiveIntegrationResource.IAP_Msgbox_RestoreFailedTitle, LiveIntegrationResource.IAP_NullSetup);
-						break;
-					default:
-						ShowMessageBox(LiveIntegrationResource.IAP_Msgbox_RestoreFailedTitle, LiveIntegrationResource.IAP_Restore_No_Purchases_Found);
-						break;
-				}
+				ShowBillingResult(result, LiveIntegrationResource.IAP_Msgbox_RestoreOkTitle,
+					LiveIntegrationResource.IAP_Msgbox_RestoreFailedTitle, LiveIntegrationResource.IAP_Restore_No_Purchases_Found);
+			}
+		}
+
+		/// <summary>
+		/// The box that tells the player what the store answered to a purchase or a restore.
+		/// </summary>
+		private void ShowBillingResult(BillingResult result, string okTitle, string failedTitle, string notPurchasedMessage)
+		{
+			switch (result)
+			{
+				case BillingResult.Purchased:
+					_isTrialMode = false;
+					ShowMessageBox(okTitle, LiveIntegrationResource.IAP_PurchaseOk);
+					break;
+				case BillingResult.CannotConnect:
+					ShowMessageBox(failedTitle, LiveIntegrationResource.IAP_CannotConnect);
+					break;
+				case BillingResult.CouldNotStart:
+					ShowMessageBox(failedTitle, LiveIntegrationResource.IAP_NullSetup);
+					break;
+				default:
+					ShowMessageBox(failedTitle, notPurchasedMessage);
+					break;
 			}
 		}
 

@@ -263,195 +263,23 @@ namespace GP
         //Watermelon (and toad) burst
         private ParticleEffect LoadContent_Watermelon_01()
         {
-            return new ParticleEffect
-            {
-                Emitters = new EmitterCollection
-                {
-                    new ConeEmitter
-                    {
-                        Enabled = true,
-                        Budget = 32,
-                        Term = 1.2f,
-                        BlendMode = EmitterBlendMode.Alpha,
-
-                        ReleaseColour = RGBToVector3(235, 70, 80),
-                        ReleaseOpacity = 1.0f,
-                        ReleaseQuantity = 8,
-
-                        ReleaseRotation = new RotationRange
-                        {
-                            Roll = new Range(0, 3f),
-                        },
-
-                        ReleaseScale = new Range(20, 40),
-                        ReleaseSpeed = new Range(120, 240),
-
-                        BillboardStyle = BillboardStyle.Aligned,
-                        ParticleTexture = _contentManager.Load<Texture2D>("Textures\\Effects\\Particle009"),
-
-                        Modifiers = new ModifierCollection
-                        {
-                            new LinearGravityModifier
-                            {
-                                GravityVector = new Vector3(0, 1, 0),
-                                Strength = 250,
-                            },
-                            new RotationModifier
-                            {
-                                RotationRate = new Vector3(0, 0, 5)
-                            },
-                            new ColourInterpolator3
-                            {
-                                InitialColour = RGBToVector3(235, 70, 80),
-                                Median = 0.5f,
-                                MedianColour = RGBToVector3(190, 40, 50),
-                                FinalColour = RGBToVector3(90, 160, 70),
-                            },
-                            new OpacityInterpolator3
-                            {
-                                InitialOpacity = 1.0f,
-                                Median = 0.8f,
-                                MedianOpacity = 0.9f,
-                                FinalOpacity = 0f,
-                            },
-                        },
-
-                        Direction = MathHelper.ToRadians(270),
-                        ConeAngle = 2.551532f,
-                    },
-
-                    // flash at middle of burst
-                    new PointEmitter
-                    {
-                        Enabled = true,
-                        Budget = 6,
-                        Term = 0.13f,
-                        BlendMode = EmitterBlendMode.Additive,
-
-                        ReleaseColour = RGBToVector3(235, 70, 80),
-                        ReleaseOpacity = 1.0f,
-                        ReleaseQuantity = 1,
-
-                        ReleaseRotation = new RotationRange
-                        {
-                            Roll = new Range(0, 0),
-                        },
-
-                        ReleaseScale = new Range(400, 400),
-                        ReleaseSpeed = new Range(50, 50),
-
-                        BillboardStyle = BillboardStyle.Aligned,
-                        ParticleTexture = _contentManager.Load<Texture2D>("Textures\\Effects\\Particle005"),
-
-                        Modifiers = new ModifierCollection
-                        {
-                            new OpacityFastFadeModifier
-                            {
-                                InitialOpacity = 1f
-                            },
-                        },
-                    },
-                }
-            };
+            return LoadContent_FloraBurst(RGBToVector3(235, 70, 80), RGBToVector3(190, 40, 50), RGBToVector3(90, 160, 70), 5);
         }
 
         //Pumpkin burst
         private ParticleEffect LoadContent_Pumpkin_01()
         {
-            return new ParticleEffect
-            {
-                Emitters = new EmitterCollection
-                {
-                    new ConeEmitter
-                    {
-                        Enabled = true,
-                        Budget = 32,
-                        Term = 1.2f,
-                        BlendMode = EmitterBlendMode.Alpha,
-
-                        ReleaseColour = RGBToVector3(255, 150, 40),
-                        ReleaseOpacity = 1.0f,
-                        ReleaseQuantity = 8,
-
-                        ReleaseRotation = new RotationRange
-                        {
-                            Roll = new Range(0, 3f),
-                        },
-
-                        ReleaseScale = new Range(20, 40),
-                        ReleaseSpeed = new Range(120, 240),
-
-                        BillboardStyle = BillboardStyle.Aligned,
-                        ParticleTexture = _contentManager.Load<Texture2D>("Textures\\Effects\\Particle009"),
-
-                        Modifiers = new ModifierCollection
-                        {
-                            new LinearGravityModifier
-                            {
-                                GravityVector = new Vector3(0, 1, 0),
-                                Strength = 250,
-                            },
-                            new RotationModifier
-                            {
-                                RotationRate = new Vector3(0, 0, -5)
-                            },
-                            new ColourInterpolator3
-                            {
-                                InitialColour = RGBToVector3(255, 150, 40),
-                                Median = 0.5f,
-                                MedianColour = RGBToVector3(200, 90, 20),
-                                FinalColour = RGBToVector3(240, 200, 120),
-                            },
-                            new OpacityInterpolator3
-                            {
-                                InitialOpacity = 1.0f,
-                                Median = 0.8f,
-                                MedianOpacity = 0.9f,
-                                FinalOpacity = 0f,
-                            },
-                        },
-
-                        Direction = MathHelper.ToRadians(270),
-                        ConeAngle = 2.551532f,
-                    },
-
-                    // flash at middle of burst
-                    new PointEmitter
-                    {
-                        Enabled = true,
-                        Budget = 6,
-                        Term = 0.13f,
-                        BlendMode = EmitterBlendMode.Additive,
-
-                        ReleaseColour = RGBToVector3(255, 150, 40),
-                        ReleaseOpacity = 1.0f,
-                        ReleaseQuantity = 1,
-
-                        ReleaseRotation = new RotationRange
-                        {
-                            Roll = new Range(0, 0),
-                        },
-
-                        ReleaseScale = new Range(400, 400),
-                        ReleaseSpeed = new Range(50, 50),
-
-                        BillboardStyle = BillboardStyle.Aligned,
-                        ParticleTexture = _contentManager.Load<Texture2D>("Textures\\Effects\\Particle005"),
-
-                        Modifiers = new ModifierCollection
-                        {
-                            new OpacityFastFadeModifier
-                            {
-                                InitialOpacity = 1f
-                            },
-                        },
-                    },
-                }
-            };
+            return LoadContent_FloraBurst(RGBToVector3(255, 150, 40), RGBToVector3(200, 90, 20), RGBToVector3(240, 200, 120), -5);
         }
 
         //Burst of any other flora
         private ParticleEffect LoadContent_FloraGeneric_01()
+        {
+            return LoadContent_FloraBurst(RGBToVector3(120, 200, 80), RGBToVector3(60, 130, 40), RGBToVector3(200, 220, 120), 5);
+        }
+
+        //A flora item bursting in its colours, with a flash at the middle
+        private ParticleEffect LoadContent_FloraBurst(Vector3 colour, Vector3 medianColour, Vector3 finalColour, float spin)
         {
             return new ParticleEffect
             {
@@ -464,7 +292,7 @@ namespace GP
                         Term = 1.2f,
                         BlendMode = EmitterBlendMode.Alpha,
 
-                        ReleaseColour = RGBToVector3(120, 200, 80),
+                        ReleaseColour = colour,
                         ReleaseOpacity = 1.0f,
                         ReleaseQuantity = 8,
 
@@ -488,14 +316,14 @@ namespace GP
                             },
                             new RotationModifier
                             {
-                                RotationRate = new Vector3(0, 0, 5)
+                                RotationRate = new Vector3(0, 0, spin)
                             },
                             new ColourInterpolator3
                             {
-                                InitialColour = RGBToVector3(120, 200, 80),
+                                InitialColour = colour,
                                 Median = 0.5f,
-                                MedianColour = RGBToVector3(60, 130, 40),
-                                FinalColour = RGBToVector3(200, 220, 120),
+                                MedianColour = medianColour,
+                                FinalColour = finalColour,
                             },
                             new OpacityInterpolator3
                             {
@@ -518,7 +346,7 @@ namespace GP
                         Term = 0.13f,
                         BlendMode = EmitterBlendMode.Additive,
 
-                        ReleaseColour = RGBToVector3(120, 200, 80),
+                        ReleaseColour = colour,
                         ReleaseOpacity = 1.0f,
                         ReleaseQuantity = 1,
 
@@ -642,85 +470,23 @@ namespace GP
         //Coins bursting from the gold chest
         private ParticleEffect LoadContent_MenuCoinsGold_01()
         {
-            ParticleEffect o_particleEffect;
-            o_particleEffect = new ParticleEffect
-            {
-                Emitters = new EmitterCollection {
-                new ConeEmitter
-                {
-                    Budget = 48, // Maximum number of particles
-                    Term = 2f, // Lifetime of a particle, in seconds
-                    BlendMode = EmitterBlendMode.Alpha,
-                    ReleaseColour = Color.White.ToVector3(),
-                    ReleaseOpacity = 1, // Opacity of the particle.
-                    ReleaseQuantity = 24, // Number of particles released each trigger
-                    ReleaseRotation = new RotationRange
-                    {
-                        Roll = new Range(-MathHelper.Pi, MathHelper.Pi), // The Roll for a particle, in radians
-                    },
-                    ReleaseScale = new Range(24, 44), // The scale of the individual particle
-                    ReleaseSpeed = new Range(140, 320), // The speed of the individual particle
-                    BillboardStyle = BillboardStyle.Aligned,
-                    ParticleTexture = _contentManager.Load<Texture2D>(@"Textures\Effects\particle_gold"),
-
-                    // The Modifiers used to affect particles
-                    Modifiers = new ModifierCollection
-                    {
-                        new LinearGravityModifier{ GravityVector = new Vector3(0f, 1.0f, 0), Strength = 250f },
-                        new RotationModifier{ RotationRate = new Vector3(0, 0, 2) },
-                        new OpacityFastFadeModifier{ InitialOpacity = 1f },
-                    },
-                    Direction = MathHelper.ToRadians(270),
-                    ConeAngle = 2.551532f
-                }
-                }
-            };
-
-            return o_particleEffect;
+            return LoadContent_MenuCoins(Color.White.ToVector3(), 24, 320);
         }
 
         //Coins bursting from the silver chest
         private ParticleEffect LoadContent_MenuCoinsSilver_01()
         {
-            ParticleEffect o_particleEffect;
-            o_particleEffect = new ParticleEffect
-            {
-                Emitters = new EmitterCollection {
-                new ConeEmitter
-                {
-                    Budget = 48, // Maximum number of particles
-                    Term = 2f, // Lifetime of a particle, in seconds
-                    BlendMode = EmitterBlendMode.Alpha,
-                    ReleaseColour = RGBToVector3(200, 205, 215),
-                    ReleaseOpacity = 1, // Opacity of the particle.
-                    ReleaseQuantity = 16, // Number of particles released each trigger
-                    ReleaseRotation = new RotationRange
-                    {
-                        Roll = new Range(-MathHelper.Pi, MathHelper.Pi), // The Roll for a particle, in radians
-                    },
-                    ReleaseScale = new Range(24, 44), // The scale of the individual particle
-                    ReleaseSpeed = new Range(140, 280), // The speed of the individual particle
-                    BillboardStyle = BillboardStyle.Aligned,
-                    ParticleTexture = _contentManager.Load<Texture2D>(@"Textures\Effects\particle_gold"),
-
-                    // The Modifiers used to affect particles
-                    Modifiers = new ModifierCollection
-                    {
-                        new LinearGravityModifier{ GravityVector = new Vector3(0f, 1.0f, 0), Strength = 250f },
-                        new RotationModifier{ RotationRate = new Vector3(0, 0, 2) },
-                        new OpacityFastFadeModifier{ InitialOpacity = 1f },
-                    },
-                    Direction = MathHelper.ToRadians(270),
-                    ConeAngle = 2.551532f
-                }
-                }
-            };
-
-            return o_particleEffect;
+            return LoadContent_MenuCoins(RGBToVector3(200, 205, 215), 16, 280);
         }
 
         //Coins bursting from the bronze chest
         private ParticleEffect LoadContent_MenuCoinsBronze_01()
+        {
+            return LoadContent_MenuCoins(RGBToVector3(205, 127, 50), 10, 240);
+        }
+
+        //Coins bursting from a chest: particle_gold tinted with the chest's colour
+        private ParticleEffect LoadContent_MenuCoins(Vector3 colour, int quantity, float maximumSpeed)
         {
             ParticleEffect o_particleEffect;
             o_particleEffect = new ParticleEffect
@@ -731,15 +497,15 @@ namespace GP
                     Budget = 48, // Maximum number of particles
                     Term = 2f, // Lifetime of a particle, in seconds
                     BlendMode = EmitterBlendMode.Alpha,
-                    ReleaseColour = RGBToVector3(205, 127, 50),
+                    ReleaseColour = colour,
                     ReleaseOpacity = 1, // Opacity of the particle.
-                    ReleaseQuantity = 10, // Number of particles released each trigger
+                    ReleaseQuantity = quantity, // Number of particles released each trigger
                     ReleaseRotation = new RotationRange
                     {
                         Roll = new Range(-MathHelper.Pi, MathHelper.Pi), // The Roll for a particle, in radians
                     },
                     ReleaseScale = new Range(24, 44), // The scale of the individual particle
-                    ReleaseSpeed = new Range(140, 240), // The speed of the individual particle
+                    ReleaseSpeed = new Range(140, maximumSpeed), // The speed of the individual particle
                     BillboardStyle = BillboardStyle.Aligned,
                     ParticleTexture = _contentManager.Load<Texture2D>(@"Textures\Effects\particle_gold"),
 
