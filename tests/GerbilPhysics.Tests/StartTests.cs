@@ -14,9 +14,7 @@ namespace GerbilPhysics.Tests
 		[Fact]
 		public void Activity1_RunsTheGameFromSplashToMainMenu()
 		{
-			var home = System.IO.Directory.CreateTempSubdirectory("gerbil-home-").FullName;
-			System.Environment.SetEnvironmentVariable("HOME", home);
-			System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", home + "/.local/share");
+			GameHarness.UseHome(System.IO.Directory.CreateTempSubdirectory("gerbil-home-").FullName);
 
 			var seen = new List<string>();
 			string[] finalStack = null;
