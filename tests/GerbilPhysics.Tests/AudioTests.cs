@@ -85,8 +85,6 @@ namespace GerbilPhysics.Tests
 			Assert.StartsWith("Lighthearted_02_", MediaPlayer.Queue.ActiveSong.Name);
 		}
 
-		static readonly MethodInfo AddTouchEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.Static | BindingFlags.NonPublic,
-			null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
 		static int _touchId;
 
 		/// <summary>
@@ -97,9 +95,9 @@ namespace GerbilPhysics.Tests
 			var entry = (MenuEntry)typeof(MenuScreen).GetField(entryField, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
 			var position = menu.Camera.ToScreenPositionFromHUD(entry.TouchRectangleHUD.Center.ToVector2());
 			int id = ++_touchId;
-			AddTouchEvent.Invoke(null, new object[] { id, TouchLocationState.Pressed, position });
+			GameHarness.Finger(id, TouchLocationState.Pressed, position);
 			h.Step(3);
-			AddTouchEvent.Invoke(null, new object[] { id, TouchLocationState.Released, position });
+			GameHarness.Finger(id, TouchLocationState.Released, position);
 			h.Step(3);
 		}
 	}

@@ -27,11 +27,11 @@ namespace GerbilPhysics.Tests
 			int stackBefore = WhitePixels(h, ScreenStackArea);
 			int counterBefore = WhitePixels(h, FrameCounterArea);
 
-			Press(h, Keys.Tab);
+			h.Press(Keys.Tab);
 			Assert.True(DebugSystem.Instance.DebugCommandUI.Focused);
 			Type(h, "screen s");
 			Type(h, "fps on");
-			Press(h, Keys.Tab);
+			h.Press(Keys.Tab);
 			Assert.False(DebugSystem.Instance.DebugCommandUI.Focused);
 
 			h.StepSeconds(1.5f);
@@ -107,20 +107,6 @@ namespace GerbilPhysics.Tests
 			return log.ToList();
 		}
 
-		static readonly FieldInfo KeysDown = typeof(Keyboard).GetField("_keys", BindingFlags.Static | BindingFlags.NonPublic);
-
-		/// <summary>
-		/// A key pressed and released, as MonoGame's keyboard reports it.
-		/// </summary>
-		static void Press(GameHarness h, Keys key)
-		{
-			var keys = (List<Keys>)KeysDown.GetValue(null);
-			keys.Add(key);
-			h.Step(1);
-			keys.Remove(key);
-			h.Step(1);
-		}
-
 		/// <summary>
 		/// A line typed (lower-case letters, digits and spaces) and Enter.
 		/// </summary>
@@ -128,9 +114,9 @@ namespace GerbilPhysics.Tests
 		{
 			foreach (char c in line)
 			{
-				Press(h, c == ' ' ? Keys.Space : char.IsDigit(c) ? Keys.D0 + (c - '0') : Keys.A + (c - 'a'));
+				h.Press(c == ' ' ? Keys.Space : char.IsDigit(c) ? Keys.D0 + (c - '0') : Keys.A + (c - 'a'));
 			}
-			Press(h, Keys.Enter);
+			h.Press(Keys.Enter);
 		}
 
 		/// <summary>

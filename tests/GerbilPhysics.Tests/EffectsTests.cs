@@ -53,28 +53,15 @@ namespace GerbilPhysics.Tests
 			LoadingScreen.Load(h.ScreenManager, BackButtonBehaviour.LevelsMenuScreen, false, PlayerIndex.One, level);
 			h.StepUntil(() => level.ScreenState == ScreenState.Active, 30f, "level 1");
 
-			var line = (LineBrush)Field(level.Threshold, "_lineBrushBorder");
+			var line = GameHarness.Field<LineBrush>(level.Threshold, "_lineBrushBorder");
 			float normal = line.Thickness;
 			h.StepUntil(() => line.Thickness > normal + 5f, 6f, "the threshold line's pulse");
 		}
 
-		static object Field(object o, string name)
-		{
-			for (var type = o.GetType(); type != null; type = type.BaseType)
-			{
-				var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-				if (field != null)
-				{
-					return field.GetValue(o);
-				}
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
-
 		static int LiveParticles(EffectsManager effects, ParticleEffectType type)
 		{
-			var list = (List<ParticleEffect>)Field(effects, "_particleEffectsServices");
-			var index = (Dictionary<ParticleEffectType, int>)Field(effects, "_particleEffectsIndex");
+			var list = GameHarness.Field<List<ParticleEffect>>(effects, "_particleEffectsServices");
+			var index = GameHarness.Field<Dictionary<ParticleEffectType, int>>(effects, "_particleEffectsIndex");
 			return list[index[type]].Emitters.Sum(e => e.ActiveCount);
 		}
 
@@ -88,7 +75,7 @@ namespace GerbilPhysics.Tests
 
 		static IEnumerable<TextEffect> ActiveTexts(EffectsManager effects)
 		{
-			return ((IList)Field(effects, "_textList")).Cast<object>().Select(d => new TextEffect(d)).Where(t => t.IsActive).ToList();
+			return GameHarness.Field<IList>(effects, "_textList").Cast<object>().Select(d => new TextEffect(d)).Where(t => t.IsActive).ToList();
 		}
 	}
 

@@ -47,20 +47,6 @@ namespace GerbilPhysics.Tests
 			return Blocks(screen).Where(b => b.IsGameplayRelevant).ToArray();
 		}
 
-		/// <summary>A private or protected field of a game object (or of its base classes).</summary>
-		public static T Field<T>(object o, string name)
-		{
-			for (var type = o.GetType(); type != null; type = type.BaseType)
-			{
-				var field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					return (T)field.GetValue(o);
-				}
-			}
-			throw new MissingFieldException(o.GetType().Name, name);
-		}
-
 		/// <summary>Runs one frame with drawing.</summary>
 		public static void DrawFrame(GameHarness h)
 		{
@@ -70,44 +56,34 @@ namespace GerbilPhysics.Tests
 			h.DrawEvery = every;
 		}
 
-		// MonoGame's own touch input (TouchPanel.AddEvent, what the Android view calls for each finger event): the
-		// gestures (drag, pinch) then come from MonoGame's recogniser as on a device.
-		static readonly MethodInfo AddTouchEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.Static | BindingFlags.NonPublic,
-			null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
-
-		static void Touch(int finger, TouchLocationState state, Vector2 position)
-		{
-			AddTouchEvent.Invoke(null, new object[] { finger, state, position });
-		}
-
 		/// <summary>One finger down at start, moved by step each frame, then lifted.</summary>
 		public static void Drag(GameHarness h, Vector2 start, Vector2 step, int frames)
 		{
-			Touch(1, TouchLocationState.Pressed, start);
+			GameHarness.Finger(1, TouchLocationState.Pressed, start);
 			h.Step();
 			for (int i = 1; i <= frames; i++)
 			{
-				Touch(1, TouchLocationState.Moved, start + i * step);
+				GameHarness.Finger(1, TouchLocationState.Moved, start + i * step);
 				h.Step();
 			}
-			Touch(1, TouchLocationState.Released, start + frames * step);
+			GameHarness.Finger(1, TouchLocationState.Released, start + frames * step);
 			h.Step();
 		}
 
 		/// <summary>Two fingers down; the first moves by step each frame, the second by -step; then both lift.</summary>
 		public static void Pinch(GameHarness h, Vector2 start1, Vector2 start2, Vector2 step, int frames)
 		{
-			Touch(2, TouchLocationState.Pressed, start1);
-			Touch(3, TouchLocationState.Pressed, start2);
+			GameHarness.Finger(2, TouchLocationState.Pressed, start1);
+			GameHarness.Finger(3, TouchLocationState.Pressed, start2);
 			h.Step();
 			for (int i = 1; i <= frames; i++)
 			{
-				Touch(2, TouchLocationState.Moved, start1 + i * step);
-				Touch(3, TouchLocationState.Moved, start2 - i * step);
+				GameHarness.Finger(2, TouchLocationState.Moved, start1 + i * step);
+				GameHarness.Finger(3, TouchLocationState.Moved, start2 - i * step);
 				h.Step();
 			}
-			Touch(2, TouchLocationState.Released, start1 + frames * step);
-			Touch(3, TouchLocationState.Released, start2 - frames * step);
+			GameHarness.Finger(2, TouchLocationState.Released, start1 + frames * step);
+			GameHarness.Finger(3, TouchLocationState.Released, start2 - frames * step);
 			h.Step();
 		}
 	}

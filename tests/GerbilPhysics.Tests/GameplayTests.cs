@@ -31,18 +31,18 @@ namespace GerbilPhysics.Tests
 				{
 					h.StepSeconds(0.45f);
 					Play.DrawFrame(h);
-					Assert.Same(fuse[second], Play.Field<Texture2D>(bomb, "_texture"));
+					Assert.Same(fuse[second], GameHarness.Field<Texture2D>(bomb, "_texture"));
 					h.StepSeconds(0.5f);
 				}
 				h.StepUntil(() => s.BombsBurning.Count == 0, 0.5f, "explosion");
-				Assert.Contains(Play.Field<List<BombExplosionSprite>>(s, "_explosionSprites"), e => e.IsAnimating);
+				Assert.Contains(GameHarness.Field<List<BombExplosionSprite>>(s, "_explosionSprites"), e => e.IsAnimating);
 				h.Step(3);
 				Assert.All(gerbils, g => Assert.True(g.Body.LinearVelocity.Length() > 2f, g.TagName + " not blasted"));
 
 				h.StepUntil(() => s.LevelStatus != LevelStatus.Playing, 15f, "level end");
 				Assert.Equal(LevelStatus.Passed, s.LevelStatus);
 				Assert.True(s.LevelStatusWipeout);
-				Assert.Equal(LevelStatusWipeoutReason.SingleItem, Play.Field<LevelStatusWipeoutReason>(s, "_levelStatusWipeoutReason"));
+				Assert.Equal(LevelStatusWipeoutReason.SingleItem, GameHarness.Field<LevelStatusWipeoutReason>(s, "_levelStatusWipeoutReason"));
 				// 4 gerbils with combo (10+20+30+40) + wipeout 1000 + the unused bomb 20
 				Assert.Equal(1120, h.ScreenManager.LevelRepository.Score);
 				foreach (var g in gerbils.Where(g => g.IsActive))
@@ -52,7 +52,7 @@ namespace GerbilPhysics.Tests
 					Assert.True(g.Body.LinearVelocity.Length() <= 0.5f, g.TagName + " still moving");
 				}
 
-				var overlay = Play.Field<ScoreOverlay>(s, "_scoreOverlay");
+				var overlay = GameHarness.Field<ScoreOverlay>(s, "_scoreOverlay");
 				h.StepUntil(() => overlay.IsFullyDisplayed, 10f, "score overlay with chest and tally");
 			}
 
@@ -101,13 +101,13 @@ namespace GerbilPhysics.Tests
 			h.StepSeconds(5.5f);
 			Assert.Equal(LevelStatus.Playing, s.LevelStatus);
 			h.StepUntil(() => s.LevelStatus == LevelStatus.Failed, 1.5f, "failure after FailureTime");
-			Assert.Equal(LevelStatusFailureReason.NoStuff, Play.Field<LevelStatusFailureReason>(s, "_levelStatusFailureReason"));
+			Assert.Equal(LevelStatusFailureReason.NoStuff, GameHarness.Field<LevelStatusFailureReason>(s, "_levelStatusFailureReason"));
 
 			s = Play.Level(h, 51); // Blast The Path: a bomb on the left pushes the gerbils into the red zone
 			h.TapWorld(s, 482, 408);
 			h.StepUntil(() => s.LevelStatus != LevelStatus.Playing, 6f, "level end"); // well before FailureTime would
 			Assert.Equal(LevelStatus.Failed, s.LevelStatus);
-			Assert.Equal(LevelStatusFailureReason.NoStuff, Play.Field<LevelStatusFailureReason>(s, "_levelStatusFailureReason"));
+			Assert.Equal(LevelStatusFailureReason.NoStuff, GameHarness.Field<LevelStatusFailureReason>(s, "_levelStatusFailureReason"));
 		}
 
 		/// <summary>
@@ -123,7 +123,7 @@ namespace GerbilPhysics.Tests
 			h.TapWorld(s, 1000, 260);
 			h.StepUntil(() => s.LevelStatus != LevelStatus.Playing, 15f, "level end");
 			Assert.True(s.LevelStatusWipeout);
-			Assert.Equal(LevelStatusWipeoutReason.FastDeploy, Play.Field<LevelStatusWipeoutReason>(s, "_levelStatusWipeoutReason"));
+			Assert.Equal(LevelStatusWipeoutReason.FastDeploy, GameHarness.Field<LevelStatusWipeoutReason>(s, "_levelStatusWipeoutReason"));
 			Assert.Equal(100 + 1000, h.ScreenManager.LevelRepository.Score);
 
 			s = Play.Level(h, 1);
@@ -153,7 +153,7 @@ namespace GerbilPhysics.Tests
 			h.TapWorld(s, 360, 410);
 			h.StepUntil(() => s.LevelStatus != LevelStatus.Playing, 8f, "level end");
 			Assert.Equal(LevelStatus.Failed, s.LevelStatus);
-			Assert.Equal(LevelStatusFailureReason.HitAFailureBlock, Play.Field<LevelStatusFailureReason>(s, "_levelStatusFailureReason"));
+			Assert.Equal(LevelStatusFailureReason.HitAFailureBlock, GameHarness.Field<LevelStatusFailureReason>(s, "_levelStatusFailureReason"));
 			Assert.All(red, b => Assert.Equal(ExprState.AlarmedDueToHit, b.ExpressionState));
 			Assert.Equal(LevelOpenStatus.Unlocked, h.ScreenManager.LevelRepository.GetLevelOpenStatus(4)); // nothing saved
 		}
@@ -178,7 +178,7 @@ namespace GerbilPhysics.Tests
 			Assert.False(s.NoWeaponsLeft); // the bomb is spent, the pickups' weapons are not
 
 			var gerbil = Play.Gerbils(s).First(g => g.IsActive);
-			var exploderIcon = Play.Field<Sprite>(s, "_spriteExploder").TouchRectangleHUD.Center;
+			var exploderIcon = GameHarness.Field<Sprite>(s, "_spriteExploder").TouchRectangleHUD.Center;
 			h.TapHUD(s, exploderIcon.X, exploderIcon.Y);
 			var velocity = gerbil.Body.LinearVelocity;
 			h.TapWorld(s, gerbil.Position.X + 40, gerbil.Position.Y);
@@ -242,7 +242,7 @@ namespace GerbilPhysics.Tests
 			h.TapWorld(s, 720, 260);
 			Assert.Equal(2, s.BombsBurning.Count);
 
-			var undo = Play.Field<Sprite>(s, "_spriteBombUndo").TouchRectangleHUD.Center;
+			var undo = GameHarness.Field<Sprite>(s, "_spriteBombUndo").TouchRectangleHUD.Center;
 			h.TapHUD(s, undo.X, undo.Y);
 			Assert.Empty(s.BombsBurning);
 			h.StepSeconds(4f);

@@ -33,7 +33,7 @@ namespace GerbilPhysics.Tests
 
 			Menu.Tap(h, h.Screen<MainMenuScreen>(), MenuResource.MainMenu_Play);
 			var levelsMenu = Menu.WaitActive<LevelsMenuScreen>(h);
-			var tile12 = Menu.Field<GP.Controls.PageFlipControl>(levelsMenu, "_rootControl")[0][11];
+			var tile12 = GameHarness.Field<GP.Controls.PageFlipControl>(levelsMenu, "_rootControl")[0][11];
 			Menu.Touch(h, levelsMenu.Camera.ToScreenPositionFromHUD(tile12.AbsolutePosition + tile12.Size / 2));
 
 			var upsell = Menu.WaitActive<MessageBoxUpsellScreen>(h);
@@ -162,7 +162,7 @@ namespace GerbilPhysics.Tests
 				var level = Play.Level(h, 1);
 				h.TapWorld(level, 640, 432);
 				string bombsAway = string.Format(AchievementsResource.Toast_AchievementUnlocked, AchievementsResource.BombsAway_Name);
-				h.StepUntil(() => Menu.Field<string>(toasts, "_toastCurrent") == bombsAway, 5f, "toast on the bomb's explosion");
+				h.StepUntil(() => GameHarness.Field<string>(toasts, "_toastCurrent") == bombsAway, 5f, "toast on the bomb's explosion");
 				h.StepUntil(() => level.LevelStatus == LevelStatus.Passed, 30f, "level 1 passed");
 				h.StepSeconds(3f);
 
@@ -183,10 +183,10 @@ namespace GerbilPhysics.Tests
 				var shown = new HashSet<string>();
 				h.StepUntil(() =>
 				{
-					shown.Add(Menu.Field<string>(toasts, "_toastCurrent"));
+					shown.Add(GameHarness.Field<string>(toasts, "_toastCurrent"));
 					return level.LevelStatus == LevelStatus.Passed;
 				}, 30f, "level 1 passed again");
-				shown.UnionWith(Menu.Field<Queue<string>>(toasts, "_toastsWaiting"));
+				shown.UnionWith(GameHarness.Field<Queue<string>>(toasts, "_toastsWaiting"));
 				var earnedNames = h.ScreenManager.AchievementManager.AchievementsGeneric.Where(a => earned.Contains(a.Key)).Select(a => a.Name);
 				Assert.DoesNotContain(shown, toast => toast != null && earnedNames.Any(toast.Contains));
 			}
@@ -239,7 +239,7 @@ namespace GerbilPhysics.Tests
 			var level = new GameplayScreen(1);
 			LoadingScreen.Load(h.ScreenManager, BackButtonBehaviour.LevelsMenuScreen, false, PlayerIndex.One, level);
 			h.StepUntil(() => level.ScreenState == ScreenState.Active, 30f, "level 1");
-			var tutorial = Menu.Field<TutorialSystem>(level, "_tutorialSystem");
+			var tutorial = GameHarness.Field<TutorialSystem>(level, "_tutorialSystem");
 			if (tutorial == null)
 			{
 				return false;	// (the popups come from the level's tutorial only)
@@ -313,7 +313,7 @@ namespace GerbilPhysics.Tests
 		/// </summary>
 		private static void TapButton(GameHarness h, GameplayScreen screen, string button)
 		{
-			var area = Menu.Field<Rectangle>(Menu.Field<GameplayScreenButton>(screen, button), "_touchRectangleHUD");
+			var area = GameHarness.Field<Rectangle>(GameHarness.Field<GameplayScreenButton>(screen, button), "_touchRectangleHUD");
 			Menu.Touch(h, screen.Camera.ToScreenPositionFromHUD(area.Center.ToVector2()));
 		}
 
@@ -322,7 +322,7 @@ namespace GerbilPhysics.Tests
 		/// </summary>
 		private static void TapSkipOrOK(GameHarness h, MessageBoxScreen box)
 		{
-			var skip = Menu.Field<MenuEntry>(box, "_cancelMenuEntry");
+			var skip = GameHarness.Field<MenuEntry>(box, "_cancelMenuEntry");
 			if (skip == null)
 			{
 				Menu.TapOK(h, box);
@@ -348,7 +348,7 @@ namespace GerbilPhysics.Tests
 		/// </summary>
 		private static (string, string) Texts(MessageBoxScreen box)
 		{
-			return (Menu.Field<string>(box, "_title"), Menu.Field<string>(box, "_message").TrimEnd('\n'));
+			return (GameHarness.Field<string>(box, "_title"), GameHarness.Field<string>(box, "_message").TrimEnd('\n'));
 		}
 	}
 }

@@ -29,7 +29,7 @@ namespace GerbilPhysics.Tests
 
 			Menu.Tap(h, h.Screen<MainMenuScreen>(), "Play");
 			var screen = Menu.WaitActive<LevelsMenuScreen>(h);
-			var pages = Menu.Field<PageFlipControl>(screen, "_rootControl");
+			var pages = GameHarness.Field<PageFlipControl>(screen, "_rootControl");
 			Assert.Equal((levels.LevelCount + 11) / 12, pages.NumPages);
 			Assert.Equal(12, pages[0].ChildCount);
 
@@ -39,7 +39,7 @@ namespace GerbilPhysics.Tests
 			Menu.Back(h);
 			Menu.Tap(h, Menu.WaitActive<MainMenuScreen>(h), "Play");
 			screen = Menu.WaitActive<LevelsMenuScreen>(h);
-			pages = Menu.Field<PageFlipControl>(screen, "_rootControl");
+			pages = GameHarness.Field<PageFlipControl>(screen, "_rootControl");
 			Assert.Equal(1, pages.CurrentPage);
 			Menu.Drag(h, new Vector2(300, 400), new Vector2(900, 400));
 			Assert.Equal(0, pages.CurrentPage);
@@ -77,7 +77,7 @@ namespace GerbilPhysics.Tests
 
 			Menu.Tap(h, h.Screen<MainMenuScreen>(), "Achievements");
 			var screen = Menu.WaitActive<AchievementsMenuScreen>(h);
-			var panel = Menu.Field<AchievementsPanel>(screen, "_achievementsPanel");
+			var panel = GameHarness.Field<AchievementsPanel>(screen, "_achievementsPanel");
 			Assert.Equal(achievements.AchievementsGeneric.Count, panel.ChildCount);
 
 			// what the rows look like: the earned second row is brighter than the rows around it
@@ -143,7 +143,7 @@ namespace GerbilPhysics.Tests
 		{
 			using var h = GameHarness.StartToMainMenu();
 			var level = Play.Level(h, 1);
-			var pauseButton = Menu.Field<Rectangle>(Menu.Field<GameplayScreenButton>(level, "_buttonPause"), "_touchRectangleHUD");
+			var pauseButton = GameHarness.Field<Rectangle>(GameHarness.Field<GameplayScreenButton>(level, "_buttonPause"), "_touchRectangleHUD");
 			Menu.Touch(h, level.Camera.ToScreenPositionFromHUD(pauseButton.Center.ToVector2()));
 			var pause = Menu.WaitActive<PauseMenuScreen>(h);
 			Assert.True(h.ScreenManager.IsGamePaused);
@@ -162,7 +162,7 @@ namespace GerbilPhysics.Tests
 			{
 				Menu.Back(h);
 				pause = Menu.WaitActive<PauseMenuScreen>(h);
-				var entry = Menu.Field<MenuEntry>(pause, button);
+				var entry = GameHarness.Field<MenuEntry>(pause, button);
 				Menu.Touch(h, pause.Camera.ToScreenPositionFromHUD(entry.TouchRectangleHUD.Center.ToVector2()));
 				h.StepUntil(() => h.Screen<GameplayScreen>() != level && h.Screen<GameplayScreen>()?.ScreenState == ScreenState.Active, 30f, button);
 				return level = h.Screen<GameplayScreen>();
@@ -175,7 +175,7 @@ namespace GerbilPhysics.Tests
 
 			Menu.Back(h);
 			pause = Menu.WaitActive<PauseMenuScreen>(h);
-			var levelSelect = Menu.Field<MenuEntry>(pause, "_levelSelectButtonMenuEntry");
+			var levelSelect = GameHarness.Field<MenuEntry>(pause, "_levelSelectButtonMenuEntry");
 			Menu.Touch(h, pause.Camera.ToScreenPositionFromHUD(levelSelect.TouchRectangleHUD.Center.ToVector2()));
 			Menu.WaitActive<LevelsMenuScreen>(h, 30f);
 			Assert.Equal(new[] { "BackgroundScreen", "MainMenuScreen", "LevelsMenuScreen" }, h.Screens.Select(s => s.GetType().Name));
@@ -191,7 +191,7 @@ namespace GerbilPhysics.Tests
 				var screen = Menu.WaitActive<T>(h);
 				if (byButton)
 				{
-					var back = Menu.Field<MenuEntry>(screen, "_backButtonMenuEntry");
+					var back = GameHarness.Field<MenuEntry>(screen, "_backButtonMenuEntry");
 					Menu.Touch(h, screen.Camera.ToScreenPositionFromHUD(back.TouchRectangleHUD.Center.ToVector2()));
 				}
 				else
@@ -215,9 +215,9 @@ namespace GerbilPhysics.Tests
 			Close<AboutMenuScreen>(options, true);
 			Close<HelpAndOptionsMenuScreen>(main, true);
 
-			Assert.False(Menu.Field<bool>(h.Game, "_shouldExit"));
+			Assert.False(GameHarness.Field<bool>(h.Game, "_shouldExit"));
 			Menu.Back(h);
-			Assert.True(Menu.Field<bool>(h.Game, "_shouldExit"));
+			Assert.True(GameHarness.Field<bool>(h.Game, "_shouldExit"));
 		}
 
 		/// <summary>
@@ -235,7 +235,7 @@ namespace GerbilPhysics.Tests
 			Menu.Handler(main, "LeaderboardsMenuEntrySelected");
 			Menu.Tap(h, Menu.WaitActive<SelectLeaderboardMenuScreen>(h), "Most Gold Chests");
 			var board = Menu.WaitActive<LeaderboardsMenuScreen>(h);
-			Assert.Equal(LeaderboardGenericID.MostGoldChests, Menu.Field<LeaderboardGenericID>(board, "_leaderboardId"));
+			Assert.Equal(LeaderboardGenericID.MostGoldChests, GameHarness.Field<LeaderboardGenericID>(board, "_leaderboardId"));
 			Menu.Back(h);
 			Menu.WaitActive<SelectLeaderboardMenuScreen>(h);
 			Menu.Back(h);
@@ -289,15 +289,15 @@ namespace GerbilPhysics.Tests
 			Menu.Tap(h, settings, "View Tutorials");
 			Menu.Handler(settings, "RestoreDefaultsMenuEntrySelected");
 			var box = Menu.WaitActive<MessageBoxScreen>(h);
-			Assert.NotNull(Menu.Field<MenuEntry>(box, "_cancelMenuEntry"));
-			Assert.DoesNotContain(Menu.Field<List<string>>(box, "_textAsList"), line => line.Contains("\\n"));
+			Assert.NotNull(GameHarness.Field<MenuEntry>(box, "_cancelMenuEntry"));
+			Assert.DoesNotContain(GameHarness.Field<List<string>>(box, "_textAsList"), line => line.Contains("\\n"));
 			Menu.TapOK(h, box);
 			h.StepUntil(() => h.Screen<MessageBoxScreen>() == null, 2f, "box closed");
 			Assert.Equal(TutorialViewFrequency.OnceOnly, h.ScreenManager.TutorialManager.TutorialViewFrequency);
 			Assert.Equal(90, h.ScreenManager.AudioManager.EffectsVolume);
 			Assert.Equal(60, h.ScreenManager.MusicManager.MusicVolumePercent);
 			Menu.Handler(settings, "RestoreDefaultsMenuEntrySelected");
-			Assert.Null(Menu.Field<MenuEntry>(Menu.WaitActive<MessageBoxScreen>(h), "_cancelMenuEntry"));
+			Assert.Null(GameHarness.Field<MenuEntry>(Menu.WaitActive<MessageBoxScreen>(h), "_cancelMenuEntry"));
 			Menu.TapOK(h, h.Screen<MessageBoxScreen>());
 			Menu.Back(h);
 			Menu.WaitActive<HelpAndOptionsMenuScreen>(h);
@@ -306,9 +306,9 @@ namespace GerbilPhysics.Tests
 			// Exit: asks, then quits
 			Menu.Handler(Menu.WaitActive<MainMenuScreen>(h), "OnExitEntrySelected");
 			box = Menu.WaitActive<MessageBoxScreen>(h);
-			Assert.False(Menu.Field<bool>(h.Game, "_shouldExit"));
+			Assert.False(GameHarness.Field<bool>(h.Game, "_shouldExit"));
 			Menu.TapOK(h, box);
-			Assert.True(Menu.Field<bool>(h.Game, "_shouldExit"));
+			Assert.True(GameHarness.Field<bool>(h.Game, "_shouldExit"));
 		}
 	}
 
@@ -319,56 +319,44 @@ namespace GerbilPhysics.Tests
 	{
 		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-		static readonly MethodInfo AddTouchEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.Static | BindingFlags.NonPublic,
-			null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
-
-		static void Finger(TouchLocationState state, Vector2 position)
-		{
-			AddTouchEvent.Invoke(null, new object[] { 1, state, position });
-		}
-
 		/// <summary>A finger down for a moment and up again at a point of the screen.</summary>
 		public static void Touch(GameHarness h, Vector2 screenPosition)
 		{
-			Finger(TouchLocationState.Pressed, screenPosition);
+			GameHarness.Finger(1, TouchLocationState.Pressed, screenPosition);
 			h.Step(2);
-			Finger(TouchLocationState.Released, screenPosition);
+			GameHarness.Finger(1, TouchLocationState.Released, screenPosition);
 			h.Step(3);
 		}
 
 		/// <summary>A finger drawn across the screen, then lifted; then the pages settle.</summary>
 		public static void Drag(GameHarness h, Vector2 from, Vector2 to)
 		{
-			Finger(TouchLocationState.Pressed, from);
+			GameHarness.Finger(1, TouchLocationState.Pressed, from);
 			h.Step(1);
 			for (int i = 1; i <= 10; i++)
 			{
-				Finger(TouchLocationState.Moved, Vector2.Lerp(from, to, i / 10f));
+				GameHarness.Finger(1, TouchLocationState.Moved, Vector2.Lerp(from, to, i / 10f));
 				h.Step(1);
 			}
-			Finger(TouchLocationState.Released, to);
+			GameHarness.Finger(1, TouchLocationState.Released, to);
 			h.StepSeconds(1f);
 		}
 
 		/// <summary>The back key: Escape pressed and released.</summary>
 		public static void Back(GameHarness h)
 		{
-			var keys = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-			keys.Add(Keys.Escape);
-			h.Step(1);
-			keys.Remove(Keys.Escape);
-			h.Step(2);
+			h.Press(Keys.Escape, 2);
 		}
 
 		public static List<MenuEntry> Entries(MenuScreen screen)
 		{
-			return Field<List<MenuEntry>>(screen, "_menuEntries");
+			return GameHarness.Field<List<MenuEntry>>(screen, "_menuEntries");
 		}
 
 		/// <summary>The text lines a menu screen shows (About, IAP).</summary>
 		public static string[] Strings(MenuScreen screen)
 		{
-			return ((IEnumerable)Field<object>(screen, "_strings")).Cast<object>()
+			return ((IEnumerable)GameHarness.Field<object>(screen, "_strings")).Cast<object>()
 				.Select(line => (string)line.GetType().GetField("Text").GetValue(line)).ToArray();
 		}
 
@@ -382,7 +370,7 @@ namespace GerbilPhysics.Tests
 		/// <summary>Touches a message box's OK button (the box has its own zoomed, centred camera).</summary>
 		public static void TapOK(GameHarness h, GameScreen box)
 		{
-			var ok = Field<MenuEntry>(box, "_okMenuEntry");
+			var ok = GameHarness.Field<MenuEntry>(box, "_okMenuEntry");
 			var boxCamera = (Matrix)typeof(MessageBoxScreen).GetProperty("_cameraMatrixFixedAndCentred", Members).GetValue(box);
 			Touch(h, Vector2.Transform(ok.TouchRectangleHUD.Center.ToVector2(), boxCamera));
 		}
@@ -408,19 +396,6 @@ namespace GerbilPhysics.Tests
 				}
 			}
 			throw new MissingMethodException(screen.GetType().Name, name);
-		}
-
-		public static T Field<T>(object owner, string name)
-		{
-			for (var type = owner.GetType(); type != null; type = type.BaseType)
-			{
-				var field = type.GetField(name, Members | BindingFlags.DeclaredOnly);
-				if (field != null)
-				{
-					return (T)field.GetValue(owner);
-				}
-			}
-			throw new MissingFieldException(owner.GetType().Name, name);
 		}
 	}
 }
