@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using GP;
@@ -17,7 +18,8 @@ namespace GerbilPhysics.Tests
 
 		/// <summary>
 		/// Issue 5: Tab opens the console over the main menu; typed there, "screen s" shows the screen-stack overlay and
-		/// "fps on" the frame counter; Tab closes it.
+		/// "fps on" the frame counter; Tab closes it. Issue 16: only the debug build has the console; in a build without
+		/// DEBUG (dotnet test -c Release) Tab opens nothing.
 		/// </summary>
 		[Fact]
 		public void Tab_OpensTheConsole_WhereScreenS_ShowsTheScreenStack_AndFpsOn_TheFrameCounter()
@@ -28,7 +30,12 @@ namespace GerbilPhysics.Tests
 			int counterBefore = WhitePixels(h, FrameCounterArea);
 
 			h.Press(Keys.Tab);
-			Assert.True(DebugSystem.Instance.DebugCommandUI.Focused);
+			bool debugBuild = typeof(GerbilPhysicsGame).Assembly.GetCustomAttribute<DebuggableAttribute>()?.IsJITOptimizerDisabled == true;
+			Assert.Equal(debugBuild, DebugSystem.Instance.DebugCommandUI.Focused);
+			if (!debugBuild)
+			{
+				return;
+			}
 			Type(h, "screen s");
 			Type(h, "fps on");
 			h.Press(Keys.Tab);

@@ -107,6 +107,9 @@ namespace GP
 			Components.Add(new Monitoring(this));
 
 			PerformanceUtility.GameDebugTools.DebugSystem.Initialize(this, @"Fonts\monitorFont");
+#if !DEBUG
+			PerformanceUtility.GameDebugTools.DebugSystem.Instance.DebugCommandUI.Enabled = false;
+#endif
 			var multitouchSimulator = new MultitouchSimulator(this);
 			Services.AddService(typeof(MultitouchSimulator), multitouchSimulator);
 			Components.Add(multitouchSimulator);
