@@ -79,9 +79,9 @@ namespace GerbilPhysics.Tests
 		public void Levels_PlayTheirPlaylists()
 		{
 			using var h = GameHarness.StartToMainMenu();
-			FxAudio.EnterLevel(h, 24);
+			Play.Level(h, 24);
 			Assert.StartsWith("Lighthearted_01_", MediaPlayer.Queue.ActiveSong.Name);
-			FxAudio.EnterLevel(h, 25);
+			Play.Level(h, 25);
 			Assert.StartsWith("Lighthearted_02_", MediaPlayer.Queue.ActiveSong.Name);
 		}
 

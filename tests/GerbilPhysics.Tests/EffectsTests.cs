@@ -20,7 +20,7 @@ namespace GerbilPhysics.Tests
 		public void ABombGoingOff_ShowsItsParticlesAndScoreTexts_UntilTheirLivesEnd()
 		{
 			using var h = GameHarness.StartToMainMenu();
-			var level = FxAudio.EnterLevel(h, 1);
+			var level = Play.Level(h, 1);
 			var effects = h.ScreenManager.EffectsManager;
 
 			h.Tap(level.Camera.ToScreenPositionFromWorld(new Vector2(640, 432)));
@@ -48,10 +48,7 @@ namespace GerbilPhysics.Tests
 		public void ALevelStart_PulsesTheThresholdLine()
 		{
 			using var h = GameHarness.StartToMainMenu();
-			h.ScreenManager.TutorialManager.TutorialViewFrequency = TutorialViewFrequency.Never;
-			var level = new GameplayScreen(1);
-			LoadingScreen.Load(h.ScreenManager, BackButtonBehaviour.LevelsMenuScreen, false, PlayerIndex.One, level);
-			h.StepUntil(() => level.ScreenState == ScreenState.Active, 30f, "level 1");
+			var level = Play.Level(h, 1, 0f);
 
 			var line = GameHarness.Field<LineBrush>(level.Threshold, "_lineBrushBorder");
 			float normal = line.Thickness;
@@ -76,25 +73,6 @@ namespace GerbilPhysics.Tests
 		static IEnumerable<TextEffect> ActiveTexts(EffectsManager effects)
 		{
 			return GameHarness.Field<IList>(effects, "_textList").Cast<object>().Select(d => new TextEffect(d)).Where(t => t.IsActive).ToList();
-		}
-	}
-
-	/// <summary>
-	/// Helpers of the effects, audio and console tests.
-	/// </summary>
-	static class FxAudio
-	{
-		/// <summary>
-		/// Enters level n (tutorials off) through the loading screen, as the levels menu does, and lets the camera settle.
-		/// </summary>
-		public static GameplayScreen EnterLevel(GameHarness h, int n)
-		{
-			h.ScreenManager.TutorialManager.TutorialViewFrequency = TutorialViewFrequency.Never;
-			var level = new GameplayScreen(n);
-			LoadingScreen.Load(h.ScreenManager, BackButtonBehaviour.LevelsMenuScreen, false, PlayerIndex.One, level);
-			h.StepUntil(() => level.ScreenState == ScreenState.Active, 30f, "level " + n);
-			h.StepSeconds(1f);
-			return level;
 		}
 	}
 }

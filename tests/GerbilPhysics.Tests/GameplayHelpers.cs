@@ -14,15 +14,19 @@ namespace GerbilPhysics.Tests
 	static class Play
 	{
 		/// <summary>
-		/// Enters level n through the loading screen, as the levels menu does (tutorials off), and lets the camera settle.
+		/// Enters level n through the loading screen, as the levels menu does (tutorials off unless asked for), waits
+		/// until it is active and lets the camera settle for settleSeconds.
 		/// </summary>
-		public static GameplayScreen Level(GameHarness h, int n)
+		public static GameplayScreen Level(GameHarness h, int n, float settleSeconds = 1f, bool tutorialsOff = true)
 		{
-			h.ScreenManager.TutorialManager.TutorialViewFrequency = TutorialViewFrequency.Never;
+			if (tutorialsOff)
+			{
+				h.ScreenManager.TutorialManager.TutorialViewFrequency = TutorialViewFrequency.Never;
+			}
 			var screen = new GameplayScreen(n);
 			LoadingScreen.Load(h.ScreenManager, BackButtonBehaviour.LevelsMenuScreen, false, PlayerIndex.One, screen);
 			h.StepUntil(() => screen.ScreenState == ScreenState.Active, 30f, "level " + n);
-			h.StepSeconds(1f);
+			h.StepSeconds(settleSeconds);
 			return screen;
 		}
 

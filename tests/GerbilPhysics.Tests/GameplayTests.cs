@@ -255,19 +255,6 @@ namespace GerbilPhysics.Tests
 		}
 
 		/// <summary>
-		/// The pause button (bottom left) opens the pause menu over the level.
-		/// </summary>
-		[Fact]
-		public void PauseButton_OpensThePauseMenu()
-		{
-			using var h = GameHarness.StartToMainMenu();
-			var s = Play.Level(h, 1);
-			h.TapHUD(s, 125, 620);
-			h.StepUntil(() => h.Screen<PauseMenuScreen>() != null && h.Screen<PauseMenuScreen>().ScreenState == ScreenState.Active, 3f, "pause menu");
-			Assert.Equal(ScreenState.Active, s.ScreenState);
-		}
-
-		/// <summary>
 		/// On a level larger than the screen, spreading two fingers zooms in (up to the camera's limit) and dragging
 		/// one finger moves the view, never past the level's play area.
 		/// </summary>

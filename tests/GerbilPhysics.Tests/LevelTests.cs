@@ -25,7 +25,7 @@ namespace GerbilPhysics.Tests
 				GameplayScreen s;
 				try
 				{
-					s = Enter(h, n);
+					s = Play.Level(h, n, 0f, tutorialsOff: false);
 					h.DrawEvery = 1;
 					h.Step();
 					h.DrawEvery = 30;
@@ -54,9 +54,7 @@ namespace GerbilPhysics.Tests
 		public void LevelProperties_FrozenWorldPassesOnceBlasted_OwnFailureTimeEndsTheLevel()
 		{
 			using var h = GameHarness.StartToMainMenu();
-			h.ScreenManager.TutorialManager.TutorialViewFrequency = TutorialViewFrequency.Never;
-
-			var s = Enter(h, 26);
+			var s = Play.Level(h, 26, 0f);
 			var hanging = Gerbils(s).Select(g => g.Position).ToArray();
 			h.StepSeconds(1f);
 			Assert.False(s.World.Enabled);
@@ -67,8 +65,7 @@ namespace GerbilPhysics.Tests
 			Assert.True(s.LevelStatusWipeout);
 			Assert.Equal(LevelChestStatus.Gold, h.ScreenManager.LevelRepository.GetLevelChestStatus(26));
 
-			s = Enter(h, 62);
-			h.StepSeconds(1f);
+			s = Play.Level(h, 62);
 			h.Tap(s.Camera.ToScreenPositionFromWorld(new Vector2(1000, 260)));
 			h.StepUntil(() => s.NoWeaponsLeft, 5f, "bomb spent");
 			int frames = 0;
@@ -78,14 +75,6 @@ namespace GerbilPhysics.Tests
 			}
 			Assert.Equal(LevelStatus.Failed, s.LevelStatus);
 			Assert.InRange(frames / 60f, 3.9f, 4.2f);
-		}
-
-		static GameplayScreen Enter(GameHarness h, int n)
-		{
-			var screen = new GameplayScreen(n);
-			LoadingScreen.Load(h.ScreenManager, BackButtonBehaviour.LevelsMenuScreen, false, PlayerIndex.One, screen);
-			h.StepUntil(() => screen.ScreenState == ScreenState.Active, 30f, "level " + n);
-			return screen;
 		}
 
 		static Actor[] Gerbils(GameplayScreen s)

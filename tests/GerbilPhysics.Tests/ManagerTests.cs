@@ -236,9 +236,7 @@ namespace GerbilPhysics.Tests
 		/// </summary>
 		private static bool EnterLevel1AndSkipItsTutorial(GameHarness h)
 		{
-			var level = new GameplayScreen(1);
-			LoadingScreen.Load(h.ScreenManager, BackButtonBehaviour.LevelsMenuScreen, false, PlayerIndex.One, level);
-			h.StepUntil(() => level.ScreenState == ScreenState.Active, 30f, "level 1");
+			var level = Play.Level(h, 1, 0f, tutorialsOff: false);
 			var tutorial = GameHarness.Field<TutorialSystem>(level, "_tutorialSystem");
 			if (tutorial == null)
 			{

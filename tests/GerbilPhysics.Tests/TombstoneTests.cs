@@ -1,9 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GP;
-using GP.Phone.Shell;
+using GP.Controls;
 using Microsoft.Xna.Framework;
 using PerformanceUtility.GameDebugTools;
 using Xunit;
@@ -28,15 +25,6 @@ namespace GerbilPhysics.Tests
 		}
 
 		/// <summary>
-		/// Starts a level as the levels menu does (GP_LevelItemsSubscreen.LevelSelected).
-		/// </summary>
-		private static void StartLevel(GameHarness h, int level)
-		{
-			LoadingScreen.Load(h.ScreenManager, BackButtonBehaviour.LevelsMenuScreen, false, PlayerIndex.One, new GameplayScreen(level));
-			h.StepUntil(() => h.Screen<GameplayScreen>() != null && h.Screen<GameplayScreen>().ScreenState == ScreenState.Active, 20f, "level " + level);
-		}
-
-		/// <summary>
 		/// Quit inside a level (the window closing raises Exiting) with a bomb burning and the game paused; the next
 		/// start comes back into the level with its score, weapons and blocks, under its pause menu.
 		/// </summary>
@@ -48,8 +36,7 @@ namespace GerbilPhysics.Tests
 			using (var h = GameHarness.StartToMainMenu())
 			{
 				home = h.Home;
-				StartLevel(h, 3);
-				h.StepSeconds(1);
+				Play.Level(h, 3);
 				h.Tap(new Vector2(568, 405));	// a bomb beside the left gerbil: it blows the gerbils off the table
 				h.StepUntil(() => LevelState(h).Score > 0, 10f, "a score");
 				h.Tap(new Vector2(640, 600));	// the second bomb, still burning when the game quits
@@ -99,8 +86,7 @@ namespace GerbilPhysics.Tests
 		{
 			using (var h = GameHarness.StartToMainMenu())
 			{
-				StartLevel(h, 3);
-				GameplayScreen stored = h.Screen<GameplayScreen>();
+				GameplayScreen stored = Play.Level(h, 3);
 				var host = (IDebugCommandHost)GerbilPhysicsGame.GameServices.GetService(typeof(IDebugCommandHost));
 
 				host.ExecuteCommand("t s");
@@ -114,29 +100,30 @@ namespace GerbilPhysics.Tests
 		}
 
 		/// <summary>
-		/// A tombstone holding a menu stack, written by the game's persister, is rebuilt at the next start
-		/// (with the levels menu on its saved page) instead of the main menu.
+		/// Quit in the levels menu turned to its second page: the next start rebuilds the same menu stack, with the
+		/// levels menu on that page, instead of the main menu.
 		/// </summary>
 		[Fact]
-		public void StartWithASavedMenuStack_RebuildsIt()
+		public void QuitInTheLevelsMenu_NextStartRebuildsTheMenuStack()
 		{
-			string home = Directory.CreateTempSubdirectory("gerbil-home-").FullName;
-			GameHarness.UseHome(home);
-			StreamPersisterTombstone.Save("TombstoneFile.xml", new Dictionary<string, object>
+			string home;
+			string[] stack;
+			using (var h = GameHarness.StartToMainMenu())
 			{
-				{ "TombStoneScreenStack", new List<string> { "GP.SplashScreen", "GP.BackgroundScreen", "GP.MainMenuScreen", "GP.LevelsMenuScreen" } },
-				{ "SplashScreen", new TombStoneState() },
-				{ "BackgroundScreen", new TombStoneState() },
-				{ "MainMenuScreen", new TombStoneState() },
-				{ "LevelsMenuScreen", new LevelsMenuScreenTombStoneState { CurrentPage = 2 } },
-				{ "ScreenManager", new ScreenManagerTombStoneState() },
-			});
+				home = h.Home;
+				Menu.Tap(h, h.Screen<MainMenuScreen>(), "Play");
+				var levelsMenu = Menu.WaitActive<LevelsMenuScreen>(h);
+				Menu.Drag(h, new Vector2(1000, 400), new Vector2(500, 400));
+				Assert.Equal(1, GameHarness.Field<PageFlipControl>(levelsMenu, "_rootControl").CurrentPage);
+				stack = ScreenTypeNames(h);
+				h.RaiseExiting();
+			}
 
 			using (var h = new GameHarness(home))
 			{
-				h.StepUntil(() => h.Screen<LevelsMenuScreen>() != null && h.Screen<LevelsMenuScreen>().ScreenState == ScreenState.Active, 20f, "levels menu");
-				Assert.Equal(new[] { "SplashScreen", "BackgroundScreen", "MainMenuScreen", "LevelsMenuScreen" }, ScreenTypeNames(h));
-				Assert.Equal(2, ((LevelsMenuScreenTombStoneState)h.Screen<LevelsMenuScreen>().GetTombStoneState()).CurrentPage);
+				var levelsMenu = Menu.WaitActive<LevelsMenuScreen>(h, 20f);
+				Assert.Equal(stack, ScreenTypeNames(h));
+				Assert.Equal(1, GameHarness.Field<PageFlipControl>(levelsMenu, "_rootControl").CurrentPage);
 			}
 		}
 	}

@@ -167,7 +167,9 @@ namespace GP.Localisation
             }
 
             if (LoadLanguageOptionsData())
+            {
                 CultureSimple = _languageOptionsData.CultureInfoNameOverride;
+            }
 
             ChangeLanguage(CultureSimple);
         }
