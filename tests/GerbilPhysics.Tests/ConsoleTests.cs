@@ -75,7 +75,7 @@ namespace GerbilPhysics.Tests
 
 			// TestManager's continuous run loads a level of its choice after 3 s
 			Assert.Contains("testing continuous level play, type 'stop' to end", Say(host, "test c"));
-			h.StepUntil(() => h.Screen<GameplayScreen>() != null && h.Screen<GameplayScreen>().ScreenState == ScreenState.Active, 8f, "the test run's level");
+			Menu.WaitActive<GameplayScreen>(h, 8f);
 			Assert.Contains("test stopped", Say(host, "test stop"));
 
 			Assert.Contains("level failed", Say(host, "l f"));

@@ -42,7 +42,7 @@ namespace GerbilPhysics.Tests
 				h.Tap(new Vector2(640, 600));	// the second bomb, still burning when the game quits
 				h.Step(20);
 				h.Input.InjectInput_Pause(Vector2.Zero);
-				h.StepUntil(() => h.Screen<PauseMenuScreen>() != null && h.Screen<PauseMenuScreen>().ScreenState == ScreenState.Active, 5f, "pause menu");
+				Menu.WaitActive<PauseMenuScreen>(h, 5f);
 
 				saved = LevelState(h);
 				Assert.Equal(LevelStatus.Playing, saved.LevelStatus);
@@ -54,7 +54,7 @@ namespace GerbilPhysics.Tests
 
 			using (var h = new GameHarness(home))
 			{
-				h.StepUntil(() => h.Screen<PauseMenuScreen>() != null && h.Screen<PauseMenuScreen>().ScreenState == ScreenState.Active, 20f, "resumed level");
+				Menu.WaitActive<PauseMenuScreen>(h, 20f);
 				Assert.Equal(new[] { "SplashScreen", "GameplayScreen", "PauseMenuScreen" }, ScreenTypeNames(h));
 
 				var restored = LevelState(h);
@@ -92,7 +92,7 @@ namespace GerbilPhysics.Tests
 				host.ExecuteCommand("t s");
 				host.ExecuteCommand("t r");
 
-				h.StepUntil(() => h.Screen<PauseMenuScreen>() != null && h.Screen<PauseMenuScreen>().ScreenState == ScreenState.Active, 20f, "restored level");
+				Menu.WaitActive<PauseMenuScreen>(h, 20f);
 				Assert.Equal(new[] { "GameplayScreen", "PauseMenuScreen" }, ScreenTypeNames(h));
 				Assert.NotSame(stored, h.Screen<GameplayScreen>());
 				Assert.Equal(3, LevelState(h).LevelNumber);
