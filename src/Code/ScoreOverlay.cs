@@ -260,6 +260,9 @@ namespace GP
 			_coinExplodeSoundPlayed    = sotss.CoinExplodeSoundPlayed;
 			_isWipeoutable             = sotss.IsWipeoutable;
 
+			int levelNumber = _screenManager.LevelRepository.CurrentLevelNumber.HasValue ? _screenManager.LevelRepository.CurrentLevelNumber.Value : 0;
+			_screenManager.LevelRepository.GetLevelParScoreAll(levelNumber, ref _goldAwardScore, ref _silverAwardScore, ref _bronzeAwardScore);
+
 			DetermineDrawItems();
 		}
 

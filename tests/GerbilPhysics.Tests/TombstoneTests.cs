@@ -2,6 +2,7 @@ using System.Linq;
 using GP;
 using GP.Controls;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using PerformanceUtility.GameDebugTools;
 using Xunit;
 
@@ -74,6 +75,36 @@ namespace GerbilPhysics.Tests
 					Vector2 expected = a.Position + ConvertUnits.ToWorldUnits(a.BodyLinearVelocity) * tick;
 					Assert.InRange(Vector2.Distance(expected, restored.GetActorStateWithTagName(a.TagName).Position), 0f, 2f);
 				}
+			}
+		}
+
+		/// <summary>
+		/// Quit while a passed level's score overlay shows: the next start shows it again with the chest that the score
+		/// earned against the level's par (100 on Tower, par 340: bronze), not a gold one.
+		/// </summary>
+		[Fact]
+		public void QuitDuringTheScoreOverlay_NextStartShowsTheChestTheScoreEarned()
+		{
+			string home;
+			using (var h = GameHarness.StartToMainMenu())
+			{
+				home = h.Home;
+				var s = Play.Level(h, 1);
+				h.TapWorld(s, 1000, 260);	// a wasted bomb, and 3.5 s later the one that passes: 100, no wipeout
+				h.StepSeconds(3.5f);
+				h.TapWorld(s, 640, 432);
+				var overlay = GameHarness.Field<ScoreOverlay>(s, "_scoreOverlay");
+				h.StepUntil(() => overlay.IsFullyDisplayed, 20f, "the score overlay");
+				Assert.Same(h.ScreenManager.ChestBronze, GameHarness.Field<Texture2D>(overlay, "_chestToDraw"));
+				h.RaiseExiting();
+			}
+
+			using (var h = new GameHarness(home))
+			{
+				h.StepUntil(() => h.Screen<GameplayScreen>() != null && h.Screen<GameplayScreen>().ScreenState == ScreenState.Active, 20f, "the level");
+				var overlay = GameHarness.Field<ScoreOverlay>(h.Screen<GameplayScreen>(), "_scoreOverlay");
+				Assert.True(overlay.IsFullyDisplayed);
+				Assert.Same(h.ScreenManager.ChestBronze, GameHarness.Field<Texture2D>(overlay, "_chestToDraw"));
 			}
 		}
 
