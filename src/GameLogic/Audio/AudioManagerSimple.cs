@@ -235,8 +235,8 @@ namespace GP.Audio
 
         public int PlaySound(SoundItemID soundItemID, float volume, float pitch, float pan)
         {
-            // always max volume : MESSES UP VOLUME EFFECT
-            SoundEffect.MasterVolume = 1.0f;
+            // apply the user's effects volume
+            SoundEffect.MasterVolume = ((float)_effectsVolume) / 100f;
 
             // play test and override sound
             bool writeLogMessage = false;
@@ -245,9 +245,9 @@ namespace GP.Audio
             {
                 SoundEffectInstance s = this._soundEffects[0].CreateInstance();
 
-                s.Volume = 1.0f;
-                s.Pitch = 0.0f;
-                s.Pan = 0.0f;
+                s.Volume = volume;
+                s.Pitch = pitch;
+                s.Pan = pan;
                 s.Play();
 
                 writeLogMessage = true;
@@ -258,9 +258,9 @@ namespace GP.Audio
                 SoundEffectInstance s = this._soundEffects[1].CreateInstance();
                 s.Play();
 
-                s.Volume = 1.0f;
-                s.Pitch = 0.0f;
-                s.Pan = 0.0f;
+                s.Volume = volume;
+                s.Pitch = pitch;
+                s.Pan = pan;
 
                 s.Play();
 
