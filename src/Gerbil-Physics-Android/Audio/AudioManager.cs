@@ -315,6 +315,7 @@ namespace GP.Audio
                
                 // apply variance to Pitch
                 pitch += RandomHelper.NextFloat(-soundItem.PitchVariance, soundItem.PitchVariance);
+                pitch = MathHelper.Clamp(pitch, -1, 1);
 
                 // some sound items have multiple sound effects to choose from   
                 SoundEffect soundEffect = soundItem.SoundEffects.GetRandomEntry();
