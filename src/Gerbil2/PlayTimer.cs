@@ -126,6 +126,17 @@ namespace GP
                 OnLevelTimedOut();
                 _playTimeFullPrecision = 7200.1f;
             }
+
+            // Refresh display when the rounded time changes.
+            float playTimeRoundedOneDP = (float)Math.Round(_playTimeFullPrecision, 1);
+            if (playTimeRoundedOneDP != _playTimeRoundedOneDP_Previous)
+            {
+                _playTimeRoundedOneDP_Previous = playTimeRoundedOneDP;
+                _playTimeDisplayString = playTimeRoundedOneDP.ToString("0.0");
+                _playTimeDisplayStringAsFloat = playTimeRoundedOneDP;
+                _playTimeDisplayStringForEffect = ((int)playTimeRoundedOneDP).ToString() + ".";
+                _playTimeDisplayStringForEffectTextLength = _screenManager.SpriteFonts.MenuSpriteFont.MeasureString(_playTimeDisplayStringForEffect);
+            }
         }
 
         /// <summary>
