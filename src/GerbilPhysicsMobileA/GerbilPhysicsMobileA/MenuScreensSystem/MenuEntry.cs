@@ -137,7 +137,7 @@ namespace GP
                 int w = (int)(sf.MeasureString(_text).X * _scale);
                 int h = sf.LineSpacing - (int)(0.21f *sf.LineSpacing);
 
-                _touchRectangleHUD.X = (int)Position.X - w/2;
+                _touchRectangleHUD.X = (int)Position.X - (_centerHorizontally ? w/2 : 0);
                 _touchRectangleHUD.Y = (int)Position.Y - h/2-2;
                 _touchRectangleHUD.Width = w;
                 _touchRectangleHUD.Height = h;
