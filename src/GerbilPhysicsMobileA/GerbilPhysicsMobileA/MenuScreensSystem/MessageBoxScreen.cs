@@ -137,7 +137,7 @@ namespace GP
             CalculateButtons();
 
             if(_okMenuEntry != null){
-                while(_okMenuEntry.TouchRectangleHUD.Right > _backgroundRectangle.Right){
+                while(_okMenuEntry.TouchRectangleHUD.Right > _backgroundRectangle.Left + _boxWidth){
                     _hasBoxWidthBeenAltered = true;
                     _boxWidth++;
                 }
