@@ -3306,6 +3306,10 @@ namespace GP
                             _pickupTypesUsed.Add(pickupType);
                         }
                     }
+                    else
+                    {
+                        _pickupTypesUsed.Add(pickupType);
+                    }
                     // don't create if already removed before tombstoning
                     if (IsActorCreationAppropriate(rectItem.Name))
                     {
@@ -4511,9 +4515,12 @@ namespace GP
                 }
             }
 
-            for (int i = _explosionSprites.Count - 1; i >= 0; i--)
+            if (_explosionSprites != null)
             {
-                _explosionSprites[i].Update(elapsedGameTimeInSeconds);
+                for (int i = _explosionSprites.Count - 1; i >= 0; i--)
+                {
+                    _explosionSprites[i].Update(elapsedGameTimeInSeconds);
+                }
             }
 
             Update_TitleFade(elapsedGameTimeInSeconds);
