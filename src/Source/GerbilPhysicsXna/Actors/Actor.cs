@@ -1124,7 +1124,7 @@ namespace GP
                                 Logging.WriteLine("Hit body {0} at point {1}", b, p);
                             }
 
-                            _narrowPhaseBodiesAffected.Add(b, p);
+                            _narrowPhaseBodiesAffected[b] = p;
 
                             return 0.0f; // return 0 to terminate the raycast as soon as we get a hit
                         }
@@ -1141,7 +1141,7 @@ namespace GP
                 Body b = fixtureHit.Body;
                 if (b != null)
                 {
-                    _narrowPhaseBodiesAffected.Add(b, explosionPositionSimUnits);
+                    _narrowPhaseBodiesAffected[b] = explosionPositionSimUnits;
                 }
             }
         }
