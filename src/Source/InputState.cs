@@ -99,10 +99,7 @@ namespace GP
                 _lastGamePadStates[i] = _currentGamePadStates[i];
                 _currentGamePadStates[i] = GamePad.GetState((PlayerIndex)i);
 
-                if (_currentGamePadStates[i].IsConnected)
-                {
-                    _gamePadIsConnected[i] = true;
-                }
+                _gamePadIsConnected[i] = _currentGamePadStates[i].IsConnected;
 
                 if (_lastGamePadStates[i].IsConnected)
                 {
