@@ -185,7 +185,7 @@ namespace GP
             {
                 _lineBrushBorder.Thickness = _interpolatorOn.Value + _constLineTotalThickness;
                 _lineBrushInner.Thickness = _interpolatorOn.Value + _constLineInnerThickness;
-                Color colorInner = _constLineInnerColor;
+                Color colorInner = _isSuccessThreshold ? _constLineInnerColor : Color.Red;
                 colorInner.A = 255; //Make the color 'huge'.
                 _lineBrushInner.Color = colorInner;
             }

@@ -103,6 +103,13 @@ namespace GerbilPhysics.Tests
 			h.StepUntil(() => s.LevelStatus == LevelStatus.Failed, 1.5f, "failure after FailureTime");
 			Assert.Equal(LevelStatusFailureReason.NoStuff, GameHarness.Field<LevelStatusFailureReason>(s, "_levelStatusFailureReason"));
 
+			s = Play.Level(h, 51); // Blast The Path: a gerbil scoring makes every zone's line flash; the red zone's stays red
+			var failLine = GameHarness.Field<LineBrush>(GameHarness.Field<Threshold>(s, "_thresholdFail"), "_lineBrushInner");
+			Play.Gerbils(s)[0].Body.Position = ConvertUnits.ToSimUnits(new Vector2(200, 620));
+			h.StepUntil(() => h.ScreenManager.LevelRepository.Score > 0, 2f, "a gerbil scoring");
+			h.StepSeconds(0.5f);
+			Assert.Equal(Color.Red, failLine.Color);
+
 			s = Play.Level(h, 51); // Blast The Path: a bomb on the left pushes the gerbils into the red zone
 			h.TapWorld(s, 482, 408);
 			h.StepUntil(() => s.LevelStatus != LevelStatus.Playing, 6f, "level end"); // well before FailureTime would
