@@ -344,8 +344,8 @@ namespace GP
             // if a b c ..
             if (splitArray[0] == directoryTraverser)
             {
-                // can basically discard a, ..
-                for (int i = 2; i < splitArray.Length; ++i)
+                // can basically discard the leading ..
+                for (int i = 1; i < splitArray.Length; ++i)
                 {
                     sb.Append(splitArray[i]);
                     if (i < splitArray.Length - 1)
