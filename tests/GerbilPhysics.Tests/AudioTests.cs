@@ -14,7 +14,7 @@ namespace GerbilPhysics.Tests
 	public class AudioTests
 	{
 		/// <summary>
-		/// Issue 9, the rule the sounds rest on: every sound id a caller can play (the callers' names and the names the
+		/// The rule the sounds rest on: every sound id a caller can play (the callers' names and the names the
 		/// AudioManager registers are one value each) is found by the game's AudioManager; the menu sounds, which the
 		/// mobile game silences, play nothing. Test_TilerPlaced_Effect is only AudioManagerSimple's own test sound.
 		/// </summary>
@@ -38,7 +38,7 @@ namespace GerbilPhysics.Tests
 		}
 
 		/// <summary>
-		/// Issue 9: the effects and music volumes changed with the Settings screen's buttons take effect, and the game's
+		/// The effects and music volumes changed with the Settings screen's buttons take effect, and the game's
 		/// storage keeps them through a restart; the menus play the Menus playlist.
 		/// </summary>
 		[Fact]
@@ -73,7 +73,7 @@ namespace GerbilPhysics.Tests
 		}
 
 		/// <summary>
-		/// Issue 9: a level plays the playlist of its part of the game (levels 1 to 24, then the rest).
+		/// A level plays the playlist of its part of the game (levels 1 to 24, then the rest).
 		/// </summary>
 		[Fact]
 		public void Levels_PlayTheirPlaylists()

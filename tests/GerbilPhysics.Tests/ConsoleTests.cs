@@ -17,8 +17,8 @@ namespace GerbilPhysics.Tests
 		static readonly Rectangle FrameCounterArea = new Rectangle(10, 565, 120, 70);
 
 		/// <summary>
-		/// Issue 5: Tab opens the console over the main menu; typed there, "screen s" shows the screen-stack overlay and
-		/// "fps on" the frame counter; Tab closes it. Issue 16: only the debug build has the console; in a build without
+		/// Tab opens the console over the main menu; typed there, "screen s" shows the screen-stack overlay and
+		/// "fps on" the frame counter; Tab closes it. Only the debug build has the console; in a build without
 		/// DEBUG (dotnet test -c Release) Tab opens nothing.
 		/// </summary>
 		[Fact]
@@ -51,7 +51,7 @@ namespace GerbilPhysics.Tests
 		}
 
 		/// <summary>
-		/// Issue 13 job 12: the other console commands run without an exception and change what the game shows or says:
+		/// The other console commands run without an exception and change what the game shows or says:
 		/// the debug overlays, the camera commands, TestManager's scripted run, and the level commands.
 		/// </summary>
 		[Fact]

@@ -13,7 +13,7 @@ namespace GerbilPhysics.Tests
 	public class EffectsTests
 	{
 		/// <summary>
-		/// Issue 4: a bomb going off in level 1 makes the game's own EffectsManager show the explosion's particles and
+		/// A bomb going off in level 1 makes the game's own EffectsManager show the explosion's particles and
 		/// the floating score texts; each particle and text is aged by the manager's updates and removed when its life ends.
 		/// </summary>
 		[Fact]
