@@ -13,3 +13,11 @@ namespace GP.UserData { }
 namespace GP.Ceremony.ElderTreeWorlds { }
 
 namespace GerbilPhysics { }
+
+namespace GP.Physics { }
+
+namespace GP.Effects { }
+
+namespace GP.GeometryUtility { }
+
+namespace GP.Presentation { }
