@@ -101,8 +101,7 @@ namespace GerbilPhysics.Tests
 
 			using (var h = new GameHarness(home))
 			{
-				h.StepUntil(() => h.Screen<GameplayScreen>() != null && h.Screen<GameplayScreen>().ScreenState == ScreenState.Active, 20f, "the level");
-				var overlay = GameHarness.Field<ScoreOverlay>(h.Screen<GameplayScreen>(), "_scoreOverlay");
+				var overlay = GameHarness.Field<ScoreOverlay>(Menu.WaitActive<GameplayScreen>(h, 20f), "_scoreOverlay");
 				Assert.True(overlay.IsFullyDisplayed);
 				Assert.Same(h.ScreenManager.ChestBronze, GameHarness.Field<Texture2D>(overlay, "_chestToDraw"));
 			}
