@@ -194,6 +194,9 @@ namespace GP.Audio
 
 
             _soundEffectsDelayBetweenPlaying += elapsedTime;
+
+            // forget the sounds that have finished
+            _soundEffectQueue.RemoveAll(item => item.SoundEffectInstance.State == SoundState.Stopped);
         }
 
         public void SetDebugFilter(string filter)
@@ -250,6 +253,8 @@ namespace GP.Audio
                 s.Pan = pan;
                 s.Play();
 
+                _soundEffectQueue.Add(new SoundEffectQueueItem { Handle = _soundEffectInstanceNextHandle, SoundItemID = soundItemID, SoundEffectInstance = s });
+
                 writeLogMessage = true;
             }
 
@@ -263,6 +268,8 @@ namespace GP.Audio
                 s.Pan = pan;
 
                 s.Play();
+
+                _soundEffectQueue.Add(new SoundEffectQueueItem { Handle = _soundEffectInstanceNextHandle, SoundItemID = soundItemID, SoundEffectInstance = s });
 
                 writeLogMessage = true;
             }
@@ -278,8 +285,7 @@ namespace GP.Audio
                 Logging.WriteLine(string.Format("LOG AUDIO: PlaySound received request to play soundID {0}", soundItemID));
             }
 
-            _soundEffectInstanceNextHandle++;
-            return _soundEffectInstanceNextHandle;
+            return _soundEffectInstanceNextHandle++;
         }
 
 
